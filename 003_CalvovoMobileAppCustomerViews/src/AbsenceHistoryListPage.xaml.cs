@@ -8,7 +8,6 @@ using Calvovo.Mobile.App.Customer.Views.Abstractions;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Calvovo.Mobile.App.Customer.Views.Models;
 using Calvovo.Mobile.App.Customer.Views.ValueConverters;
-using Calvovo.Mobile.App.UnifiedDemo.Views.Controls;
 using Calvovo.Mobile.IServices.Common.Views.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -400,7 +399,7 @@ namespace Calvovo.Mobile.App.Customer.Views
         {
             gradient.StartColor = Colors.CalvovoSkyLight5;
             gradient.EndColor = Color.Transparent;
-            gradient.GradientDirection = GradientOrientation.Horizontal;
+            gradient.GradientDirection = GradientOrientation.LeftRight;
             gradient.HeightRequest = 13;
             gradient.Opacity = 0.335;
         }

@@ -3,8 +3,6 @@ using Xamarin.Forms.Xaml;
 
 using Calvovo.Mobile.IServices.Common;
 using Calvovo.Mobile.IServices.Common.Views.Controls;
-using Calvovo.Mobile.IServices.Common.Views.Abstractions;
-using Calvovo.Mobile.IServices.Common.ViewModels;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
 
@@ -121,8 +119,8 @@ namespace Calvovo.Mobile.App.Customer.Views
 				};
 			}
 			// Both columns use the same width, so the tiles stay equal in width.
-			leftCol.Width = gridDimension;
-			rightCol.Width = gridDimension;
+			leftCol.Width = (double)gridDimension;
+			rightCol.Width = (double)gridDimension;
 			// Tablet spacing scales with the column width: 0.0342 × 439.2 ≈ 15.0 on iOS and 0.0342
 			// × 455.2 ≈ 15.6 on Android. The other idioms derive it from the design height.
 			var bottomGridColumnSpacing = new OnIdiomExtended<double>()

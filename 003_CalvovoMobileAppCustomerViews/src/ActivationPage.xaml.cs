@@ -1,9 +1,5 @@
 using Xamarin.Forms;
-using Calvovo.Mobile.Core;
-using Calvovo.Mobile.Core.Extensions;
-using Calvovo.Mobile.Core.Log;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
-using Calvovo.Mobile.App.Customer.Core;
 
 namespace Calvovo.Mobile.App.Customer.Views
 {

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Calvovo.Mobile.App.Customer.Portable.Utilities;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
 using Calvovo.Mobile.App.Customer.Views.Constants;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Calvovo.Mobile.App.Customer.Views.Extensions;
-using Calvovo.Mobile.App.Customer.Views.Styles;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

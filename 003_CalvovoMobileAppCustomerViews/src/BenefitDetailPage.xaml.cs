@@ -204,7 +204,7 @@ namespace Calvovo.Mobile.App.Customer.Views
         {
             gradient.StartColor = Colors.CalvovoSkyLight5;
             gradient.EndColor = Color.Transparent;
-            gradient.GradientDirection = GradientOrientation.TopLeftToLowerRight;
+            gradient.GradientDirection = GradientOrientation.TopLeftBottomRight;
             gradient.HeightRequest = 13;
             gradient.Opacity = 0.335;
         }

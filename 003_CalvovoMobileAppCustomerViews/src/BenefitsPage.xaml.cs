@@ -5,10 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Calvovo.Mobile.IServices.Common.Views.Controls;
-using Calvovo.Mobile.IServices.Common.Views.Abstractions;
-using Calvovo.Mobile.IServices.Common.ViewModels;
 using Calvovo.Mobile.App.Customer.Views.Controls;
-using Calvovo.Mobile.App.Customer.Views.Tables;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
 
 namespace Calvovo.Mobile.App.Customer.Views

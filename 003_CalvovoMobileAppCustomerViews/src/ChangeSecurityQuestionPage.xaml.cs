@@ -93,7 +93,7 @@ namespace Calvovo.Mobile.App.Customer.Views
             this.bottomSpacer.HeightRequest = PrimaryNavigationPage.TabBarHeight;
 
             // Adapt the whole page
-            CrossDisplay.AddSafeAreaPadding(this, onlyTop: true);
+            CrossDisplay.AddSafeAreaPadding(this, left: false, right: false, bottom: false);
         }
 
         protected override bool OnBackButtonPressed()

@@ -134,7 +134,7 @@ namespace Calvovo.Mobile.App.Customer.Views
             };
 
             // Adapt the whole page
-            CrossDisplay.AddSafeAreaPadding(this, onlyTop: true);
+            CrossDisplay.AddSafeAreaPadding(this, left: false, right: false, bottom: false);
         }
 
         protected override bool OnBackButtonPressed()

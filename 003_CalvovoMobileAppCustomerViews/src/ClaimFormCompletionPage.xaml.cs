@@ -1,5 +1,4 @@
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
-using Calvovo.Mobile.App.Customer.Views.Cells;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,7 +3,6 @@ using Calvovo.Mobile.App.Customer.Services;
 using Calvovo.Mobile.App.Customer.ViewModels;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Prism.Unity;
-using Calvovo.Mobile.App.Customer.CompositionRoot.Core;
 using Xamarin.Forms;
 
 namespace Calvovo.Mobile.App.Customer.Views

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using Calvovo.Mobile.App.Customer.Constants;
 using Calvovo.Mobile.App.Customer.Views.Constants;
 using Calvovo.Mobile.App.Customer.Views.Extensions;
 

@@ -20,7 +20,7 @@ namespace Calvovo.Mobile.App.Customer.Views
             InitializeComponent();
             AdaptForIdiom();
 
-            CrossDisplay.AddSafeAreaPadding(this, includeBottom: false);
+            CrossDisplay.AddSafeAreaPadding(this, bottom: false);
         }
 
         public void AdaptForIdiom()

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
+using Calvovo.Mobile.App.Customer.Views.Controls;
 using Calvovo.Mobile.App.Customer.Views.Extensions;
 using Calvovo.Mobile.IServices.Common.Views.Controls;
 

@@ -224,7 +224,7 @@ namespace Calvovo.Mobile.App.Customer.Views
         {
             gradient.StartColor = Colors.CalvovoSkyLight5;
             gradient.EndColor = Color.Transparent;
-            gradient.GradientDirection = GradientOrientation.Vertical;
+            gradient.GradientDirection = GradientOrientation.TopBottom;
             gradient.HeightRequest = 13.0;
             gradient.Opacity = 0.335;
         }

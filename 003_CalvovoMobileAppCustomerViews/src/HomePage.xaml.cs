@@ -4,7 +4,6 @@ using Calvovo.Mobile.App.Customer.Views.Abstractions;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Calvovo.Mobile.App.Customer.Views.Models;
 using Calvovo.Mobile.IServices.Common.Views.Controls;
-using Calvovo.Mobile.It.Services.CrossUtilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -154,7 +153,7 @@ namespace Calvovo.Mobile.App.Customer.Views
                 Tablet = 34
             };
 
-            ctaButton.GradientDirection = GradientOrientation.Horizontal;
+            ctaButton.GradientDirection = GradientOrientation.LeftRight;
             ctaButton.GradientEndColor = Colors.CalvovoPoolDark1;
             ctaButton.GradientStartColor = Colors.CalvovoPoolLight1;
 
@@ -289,7 +288,7 @@ namespace Calvovo.Mobile.App.Customer.Views
                 
             refreshButton.FontSize = ctaButton.FontSize;
             refreshButton.HeightRequest = ctaButton.HeightRequest;
-            refreshButton.GradientDirection = GradientOrientation.Horizontal;
+            refreshButton.GradientDirection = GradientOrientation.LeftRight;
             refreshButton.GradientEndColor = Colors.CalvovoPoolDark1;
             refreshButton.GradientStartColor = Colors.CalvovoPoolLight1;
             refreshButton.WidthRequest = menuButtonWidth;

@@ -25,7 +25,7 @@ namespace Calvovo.Mobile.App.Customer.Views
             // a value cannot be copied from one platform to the other.
             labelMessage.LineHeight = new OnPlatform<double>
             {
-                Platforms = new List<On>
+                Platforms =
                 {
                     new On
                     {

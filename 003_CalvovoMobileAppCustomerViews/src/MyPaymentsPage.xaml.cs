@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using Prism.Unity;
 using Microsoft.Practices.Unity;
-using Calvovo.Mobile.IServices.Common.Navigation;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Calvovo.Mobile.IServices.Common.Views.Controls;
 

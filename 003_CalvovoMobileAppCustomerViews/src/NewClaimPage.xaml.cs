@@ -1,20 +1,15 @@
 using System;
-using Calvovo.Mobile.IServices.Common.Contracts;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Calvovo.Mobile.App.Customer.Views.Extensions;
 using Prism.Services;
 using Calvovo.Mobile.IServices.Common.Constants;
-using Calvovo.Mobile.IServices.Common.Views.Abstractions;
 using Prism.Navigation;
 using Calvovo.Mobile.IServices.Common.Views.Controls;
 using Prism.Mvvm;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using Calvovo.Mobile.IServices.Common.DataModels;
 using System.IO;
-using Calvovo.Mobile.App.Customer.Views.Templates;
-using Calvovo.Mobile.App.Customer.Views.Data;
 
 namespace Calvovo.Mobile.App.Customer.Views
 {

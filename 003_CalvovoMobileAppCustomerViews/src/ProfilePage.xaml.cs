@@ -113,7 +113,7 @@ namespace Calvovo.Mobile.App.Customer.Views
             this.bottomSpacer.HeightRequest = PrimaryNavigationPage.TabBarHeight * 1.5;
 
             // Adapt the whole page
-            CrossDisplay.AddSafeAreaPadding(this, onlyTop: true);
+            CrossDisplay.AddSafeAreaPadding(this, left: false, right: false, bottom: false);
         }
 
         private void AdaptUserNameGrid (double widthRatio)

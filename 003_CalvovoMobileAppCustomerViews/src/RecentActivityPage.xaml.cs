@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
-using Calvovo.Mobile.App.Customer.Views.Cells;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

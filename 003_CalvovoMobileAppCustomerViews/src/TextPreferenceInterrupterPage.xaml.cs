@@ -24,7 +24,7 @@ namespace Calvovo.Mobile.App.Customer.Views
             // Must run after InitializeComponent and after pageContainers is filled, because it
             // reads the named controls and iterates the list.
             AdaptForIdiom();
-            SetBinding(IndexProperty, "Index");
+            this.SetBinding(IndexProperty, "Index");
             // Twice the tab bar height, so the bottom of the content can scroll clear of the tab
             // bar.
             bottomSpacer.HeightRequest = PrimaryNavigationPage.TabBarHeight * 2;

@@ -4,15 +4,11 @@ using Xamarin.Forms.Xaml;
 using Prism.Services;
 using Prism.Navigation;
 using Prism.Mvvm;
-using Calvovo.Mobile.IServices.Common.Contracts;
 using Calvovo.Mobile.IServices.Common.Constants;
-using Calvovo.Mobile.IServices.Common.Views.Abstractions;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
-using Calvovo.Mobile.IServices.Common.DataModels;
 using Calvovo.Mobile.IServices.Common.Views.Controls;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Calvovo.Mobile.App.Customer.Views.Extensions;
-using Calvovo.Mobile.App.Customer.Views.Templates;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace Calvovo.Mobile.App.Customer.Views

@@ -1,7 +1,6 @@
 using Calvovo.Mobile.IServices.Common.Models;
 using Calvovo.Mobile.App.Customer.Services;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
-using Calvovo.Mobile.App.Customer.Views.ControlModels;
 using Calvovo.Mobile.App.Customer.Views.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

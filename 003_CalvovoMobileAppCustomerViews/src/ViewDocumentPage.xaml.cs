@@ -1,7 +1,5 @@
 using Calvovo.Mobile.App.Customer.ViewModels;
-using Calvovo.Mobile.App.Customer.CompositionRoot.Core;
 using Xamarin.Forms;
-using Calvovo.Mobile.IServices.Common.Helpers;
 
 namespace Calvovo.Mobile.App.Customer.Views
 {

@@ -41,32 +41,32 @@ namespace Calvovo.Mobile.App.Customer.Models
         {
             get
             {
-                // A null or empty action list falls through to Undefined.
+                // A null or empty action list falls through to NoActionCell.
                 if (Actions?.Any() == true)
                 {
                     if (Actions.Count == 1)
                     {
                         if (Actions[0].ActionTypeText?.Equals("Link", System.StringComparison.InvariantCultureIgnoreCase) ?? false)
                         {
-                            return OutstandingItemTypeCell.Button;
+                            return OutstandingItemTypeCell.OneActionCell;
                         }
                         else if (Actions[0].ActionTypeText?.Equals("SingleField", System.StringComparison.InvariantCultureIgnoreCase) ?? false)
                         {
                             // A single SingleField action with any parameter other than Date gives
-                            // Undefined.
+                            // NoActionCell.
                             if (Actions[0].ActionParameterText?.Equals("Date", System.StringComparison.InvariantCultureIgnoreCase) ?? false)
                             {
-                                return OutstandingItemTypeCell.Date;
+                                return OutstandingItemTypeCell.DateFieldCell;
                             }
                         }
                     }
                     else if (Actions.Count == 2)
                     {
-                        return OutstandingItemTypeCell.DateAndButton;
+                        return OutstandingItemTypeCell.TwoActionCell;
                     }
                 }
 
-                return OutstandingItemTypeCell.Undefined;
+                return OutstandingItemTypeCell.NoActionCell;
             }
         }
     }

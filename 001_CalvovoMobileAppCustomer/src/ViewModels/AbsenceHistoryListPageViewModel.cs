@@ -14,6 +14,7 @@ using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Extensions;
 using Calvovo.Mobile.IServices.Common.Models;
+using Calvovo.Mobile.IServices.Common.Constants;
 
 namespace Calvovo.Mobile.App.Customer.ViewModels
 {
@@ -220,11 +221,11 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
             // Make HTTP requests concurrently
             await Task.WhenAll(Task.Run(async () => ahResponse = await dataService.GetAbsenceHistory(dateFrom.ToString("yyyy-MM-dd"), dateTo.ToString("yyyy-MM-dd"))),
-                Task.Run(async () => { if (!HasLeaves) { cResponse = await dataService.GetClaimList(isEbilling: false); } }));
+                Task.Run(async () => { if (!HasLeaves) { cResponse = await dataService.GetClaimList(); } }));
             stopwatch.Stop();
 
             // Check API calls for failure
-            if (ahResponse.ConvertToDerivedResponseCode() != Strings.Success || (!HasLeaves && cResponse?.ConvertToDerivedResponseCode() != Strings.Success))
+            if (ahResponse.ConvertToDerivedResponseCode() != DerivedHttpResponseCodes.Success || (!HasLeaves && cResponse?.ConvertToDerivedResponseCode() != DerivedHttpResponseCodes.Success))
             {
                 AbsenceHistoryList = new List<AbsenceHistoryItem>();
                 ShouldDisplayLoadingOnStatusInfoScreen = false;

@@ -4,9 +4,7 @@ using Prism.Navigation;
 using Prism.Services;
 using Calvovo.Mobile.App.Customer.Extensions;
 using Calvovo.Mobile.App.Customer.Models;
-using Calvovo.Mobile.App.Customer.Models.Page;
 using Calvovo.Mobile.App.Customer.Views;
-using Calvovo.Mobile.App.Customer.Views.Pages;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 
 namespace Calvovo.Mobile.App.Customer.ViewModels

@@ -73,10 +73,10 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             if (!string.IsNullOrWhiteSpace(item?.ImageFormat) && !string.IsNullOrWhiteSpace(item?.AttachmentID))
             {
                 var request = new ViewDocumentRequest(claimId: this.ClaimContext.ClaimId,
-                                                      documentParameterString: null,
-                                                      documentType: "Correspondence",
-                                                      documentID: item.AttachmentID,
-                                                      pdfFormat: item.ImageFormat);
+                                                      fileName: null,
+                                                      source: "Correspondence",
+                                                      documentIdentifier: item.AttachmentID,
+                                                      imageFormat: item.ImageFormat);
 
                 var navParams = new NavigationParameters
                 {
@@ -84,7 +84,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 };
 
                 await this.NavigateSafeAsync(nameof(ViewDocumentPage), navParams,
-                                            useModalNavigation: true, addNavigationParameter: true);
+                                            useModalNavigation: true, sendClaimContext: true);
             }
             else
             {
@@ -100,10 +100,10 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             // Unlike attachments, no fields are checked here, so a missing id or format is passed
             // to the viewer unchanged.
             var request = new ViewDocumentRequest(claimId: this.ClaimContext.ClaimId,
-                                                  documentParameterString: null,
-                                                  documentType: "Correspondence",
-                                                  documentID: this.Model.MainLetterID,
-                                                  pdfFormat: this.Model.ImageFormat);
+                                                  fileName: null,
+                                                  source: "Correspondence",
+                                                  documentIdentifier: this.Model.MainLetterID,
+                                                  imageFormat: this.Model.ImageFormat);
 
             var navParams = new NavigationParameters
             {
@@ -111,7 +111,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             };
 
             await this.NavigateSafeAsync(nameof(ViewDocumentPage), navParams,
-                                        useModalNavigation: true, addNavigationParameter: true);
+                                        useModalNavigation: true, sendClaimContext: true);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 AppResources.Dialog_Title_GenericError,
                 AppResources.Dialog_Message_GenericError,
                 AppResources.Text_Ok);
-            await this.NavigateSafeAsync(useModalNavigation: true, addNavigationParameter: false);
+            await this.NavigateSafeAsync(useModalNavigation: true, sendClaimContext: false);
         }
     }
 }

@@ -10,6 +10,7 @@ using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Extensions;
 using Calvovo.Mobile.IServices.Common.Models;
+using Calvovo.Mobile.IServices.Common.Constants;
 using System.Linq;
 using Xamarin.Forms;
 using Calvovo.Mobile.App.Customer.Abstractions;
@@ -198,7 +199,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
 				IsBusy = false;
 
-				if (response.ConvertToDerivedResponseCode() == HttpResponseCode.Success && response.Content != null)
+				if (response.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success && response.Content != null)
 				{
 					HasActiveLeave = response.Content.HasActiveLeaves;
 
@@ -278,7 +279,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
 				// HTTP success alone is not enough; the body must also report a successful
 				// completion.
-				if (getAvailableProtectionTimeResponse.ConvertToDerivedResponseCode() == HttpResponseCode.Success && getAvailableProtectionTimeResponse.Content?.Completion?.Successful == true)
+				if (getAvailableProtectionTimeResponse.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success && getAvailableProtectionTimeResponse.Content?.Completion?.Successful == true)
 				{
 					if (getAvailableProtectionTimeResponse.Content != null)
 					{

@@ -12,6 +12,7 @@ using Calvovo.Mobile.IServices.Common.Extensions;
 using Calvovo.Mobile.IServices.Common.Models;
 using Xamarin.Forms;
 using Calvovo.Mobile.IServices.Common.Abstractions;
+using Calvovo.Mobile.IServices.Common.Constants;
 using System.Diagnostics;
 
 namespace Calvovo.Mobile.App.Customer.ViewModels {
@@ -217,7 +218,26 @@ namespace Calvovo.Mobile.App.Customer.ViewModels {
         }
         public DelegateCommand StatusSummaryCommand => statusSummaryCommand;
 
-        public BenefitDetailPageViewModel() {
+        public BenefitDetailPageViewModel(IAnalyticsService analyticsService,
+                                          IAppDataService dataService,
+                                          IAppDeviceService deviceService,
+                                          IDeviceCapabilityService deviceCapabilityService,
+                                          IEnvironmentConfiguration configuration,
+                                          IEventAggregator eventAggregator,
+                                          Prism.Services.IPageDialogService dialogService,
+                                          INavigationService navigationService)
+            : base(analyticsService, dialogService, navigationService) {
+            this.configuration = configuration;
+            this.dataService = dataService;
+            this.deviceService = deviceService;
+            this.deviceCapabilityService = deviceCapabilityService;
+            this.eventAggregator = eventAggregator;
+            benefitNameUpdated = eventAggregator.GetEvent<BenefitNameUpdatedEvent>().Subscribe(OnBenefitNameUpdated);
+            documentUploadedEvent = eventAggregator.GetEvent<DocumentUploadedEvent>().Subscribe(OnDocumentUploaded);
+            outstandingItemSubmittedEventToken = eventAggregator.GetEvent<OutstandingItemSubmittedEvent>().Subscribe(OnOutstandingItemSubmitted);
+            stopwatch = new Stopwatch();
+            // The first detail load uses the status overlay as its loading screen.
+            isFirstClaimDetailCall = true;
             callCommand = new DelegateCommand(OnCall);
             navigateCommand = new DelegateCommand<string>(OnNavigate);
             statusSummaryCommand = new DelegateCommand(OnStatusSummary);
@@ -243,7 +263,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels {
                 RaisePropertyChanged(nameof(NavigationHeaderText));
             } else if (string.IsNullOrWhiteSpace(ClaimListItem?.Identifier)) {
                 var response = await dataService.GetClaimList();
-                if (response.ConvertToDerivedResponseCode().Equals(nameof(ResponseCode.Success))) {
+                if (response.ConvertToDerivedResponseCode().Equals(nameof(DerivedHttpResponseCodes.Success))) {
                     ClaimListItem = response.Content?.GetClaimListItem(c => c.Identifier == ClaimContext.ClaimId) ?? ClaimListItem;
                     RaisePropertyChanged(nameof(ClaimListItem));
                     RaisePropertyChanged(nameof(BenefitStatusExplanation));
@@ -277,7 +297,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels {
             var ivrTokenResponse = await dataService.GetIvrToken(ClaimDetail.ProductCode, ClaimDetail.ProductType, ClaimDetail.PolicyNumber, ClaimListItem.ClaimSourceSystem);
             IsBusy = false;
 
-            if (ivrTokenResponse.ConvertToDerivedResponseCode().Equals(nameof(ResponseCode.Success))) {
+            if (ivrTokenResponse.ConvertToDerivedResponseCode().Equals(nameof(DerivedHttpResponseCodes.Success))) {
                 AnalyticsService.TrackEvent("call_about_this_benefit", ClaimContext);
 
                 // The two commas after the number form the dial string's pause before the IVR
@@ -309,7 +329,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels {
             stopwatch.Stop();
 
             IsBusy = false;
-            if (claimDetailResponse.ConvertToDerivedResponseCode().Equals(nameof(ResponseCode.Success))) {
+            if (claimDetailResponse.ConvertToDerivedResponseCode().Equals(nameof(DerivedHttpResponseCodes.Success))) {
                 ClaimDetail = claimDetailResponse.Content.ClaimDetail;
                 RaisePropertyChanged(nameof(ClaimDetail));
                 RaisePropertyChanged(nameof(BenefitStatusColor1));

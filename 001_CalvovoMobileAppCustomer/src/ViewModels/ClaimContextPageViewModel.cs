@@ -13,6 +13,7 @@ using Calvovo.Mobile.App.Customer.Models;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Extensions;
+using Calvovo.Mobile.IServices.Common.Constants;
 
 namespace Calvovo.Mobile.App.Customer.ViewModels
 {
@@ -202,7 +203,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             }
 
             var claimContextListResponse = await this.dataService.GetClaimList();
-            if (claimContextListResponse.ConvertToDerivedResponseCode().Equals(ResponseCode.Success))
+            if (claimContextListResponse.ConvertToDerivedResponseCode().Equals(DerivedHttpResponseCodes.Success))
             {
                 // The field is replaced rather than changed, so each dependent property is raised
                 // by hand.
@@ -229,7 +230,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         {
             AnalyticsService.TrackEvent("contact", Tuple.Create("type", "call"));
 
-            string phoneNumber = this.environmentConfiguration[EnvironmentConfigurationKeys.ContactTelephone];
+            string phoneNumber = this.environmentConfiguration[App.ConfigurationKeys.ContactTelephone];
             AnalyticsService.TryAndTrack(() => deviceService.Call(phoneNumber));
         }
 

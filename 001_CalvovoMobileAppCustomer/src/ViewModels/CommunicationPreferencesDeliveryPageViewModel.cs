@@ -11,6 +11,7 @@ using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Extensions;
 using Calvovo.Mobile.IServices.Common.Models;
+using Calvovo.Mobile.IServices.Common.Constants;
 
 namespace Calvovo.Mobile.App.Customer.ViewModels
 {
@@ -159,7 +160,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         // even if the load later fails.
                         this.correspondenceType = result;
                         var responseContent = await this.dataService.GetCorrespondencePreference();
-                        if (responseContent.ConvertToDerivedResponseCode() == HttpResponseMessageType.Success)
+                        if (responseContent.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success)
                         {
                             if (responseContent.Content != null)
                             {
@@ -185,14 +186,14 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                                     var electronicResponse = await this.dataService.SetCorrespondencePreference("8449");
                                     // If this default save fails, an error is shown and the page
                                     // is closed, yet the flags below are still set to electronic.
-                                    if (electronicResponse.ConvertToDerivedResponseCode() != HttpResponseMessageType.Success)
+                                    if (electronicResponse.ConvertToDerivedResponseCode() != DerivedHttpResponseCodes.Success)
                                     {
                                         await this.DialogService.DisplayAlertAsync(
                                             AppResources.Dialog_Title_GenericError,
                                             AppResources.Dialog_Message_GenericError,
                                             AppResources.Text_Ok);
                                         await this.NavigateSafeAsync(useModalNavigation: true,
-                                                                     addNavigationParameter: false);
+                                                                     sendClaimContext: false);
                                     }
 
                                     this.PaperlessDelivery = true;
@@ -207,7 +208,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                                 AppResources.Dialog_Message_GenericError,
                                 AppResources.Text_Ok);
                             await this.NavigateSafeAsync(useModalNavigation: true,
-                                                         addNavigationParameter: false);
+                                                         sendClaimContext: false);
                         }
                     }
                     else if (result == AppResources.CommunicationPreferences_Text_W2)
@@ -222,7 +223,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         // The labels above are switched before this call, so the page text already
                         // reads as the tax form version while the request is in flight.
                         var responseContent = await this.dataService.GetW2CorrespondencePreference();
-                        if (responseContent.ConvertToDerivedResponseCode() == HttpResponseMessageType.Success)
+                        if (responseContent.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success)
                         {
                             if (responseContent.Content != null)
                             {
@@ -248,7 +249,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                                 AppResources.Dialog_Message_GenericError,
                                 AppResources.Text_Ok);
                             await this.NavigateSafeAsync(useModalNavigation: true,
-                                                         addNavigationParameter: false);
+                                                         sendClaimContext: false);
                         }
                     }
                     else
@@ -261,7 +262,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
                         var responseContent = await this.dataService.CommunicationPreferences();
 
-                        if (responseContent.ConvertToDerivedResponseCode() == HttpResponseMessageType.Success)
+                        if (responseContent.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success)
                         {
                             if (responseContent?.Content?.Person?.CommunicationChannelOptions != null)
                             {
@@ -299,7 +300,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                                     AppResources.Dialog_Message_GenericError,
                                     AppResources.Text_Ok);
                                 await this.NavigateSafeAsync(useModalNavigation: true,
-                                                             addNavigationParameter: false);
+                                                             sendClaimContext: false);
                             }
                         }
                     }
@@ -311,7 +312,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         AppResources.Dialog_Message_GenericError,
                         AppResources.Text_Ok);
                     await this.NavigateSafeAsync(useModalNavigation: true,
-                                                 addNavigationParameter: false);
+                                                 sendClaimContext: false);
                 }
             }
 
@@ -354,7 +355,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 this.IsBusy = false;
             }
 
-            if (response.ConvertToDerivedResponseCode() == HttpResponseMessageType.Success)
+            if (response.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success)
             {
                 // The selection is flipped instead of derived from option; this is correct only
                 // because the guard above has already ruled out a tap on the current choice.
@@ -403,7 +404,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 
                 var result = await this.dataService.SetTextingPreference(preference, phoneNumer);
                 this.IsBusy = false;
-                if (result.ConvertToDerivedResponseCode() == HttpResponseMessageType.Success)
+                if (result.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success)
                 {
                     await this.DialogService.DisplayAlertAsync(
                         AppResources.Dialog_Title_GenericUpdateSuccess,
@@ -411,7 +412,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         AppResources.Text_Ok);
                     // The event is tracked only after navigation returns, so it records the value
                     // that was actually saved.
-                    await this.NavigateSafeAsync(useModalNavigation: true, addNavigationParameter: false);
+                    await this.NavigateSafeAsync(useModalNavigation: true, sendClaimContext: false);
                     this.AnalyticsService.TrackEvent("communication_preference",
                                                      Tuple.Create("type", this.correspondenceType),
                                                      Tuple.Create("AllowTexting", this.CommPreferenceValue.Value.ToString()));

@@ -179,10 +179,10 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
         private async Task SaveAsync()
         {
-            var isW2ModelValid = this.W2Model.IsValid(validateAll: true);
+            var isW2ModelValid = this.W2Model.IsValid(fullValidation: true);
             // A hidden text section must not block the save, so its validation is skipped.
             var isTextMessagingModelValid = this.HideTextPreferenceSection ||
-                                            this.TextMessagingModel.IsValid(validateAll: true);
+                                            this.TextMessagingModel.IsValid(fullValidation: true);
 
             if (isW2ModelValid && isTextMessagingModelValid)
             {

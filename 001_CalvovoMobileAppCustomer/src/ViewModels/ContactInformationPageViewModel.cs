@@ -3,6 +3,7 @@ using Prism.Navigation;
 using Prism.Services;
 using System.Threading.Tasks;
 using Calvovo.Mobile.App.Customer.Abstractions;
+using Calvovo.Mobile.App.Customer.Constants;
 using Calvovo.Mobile.App.Customer.Extensions;
 using Calvovo.Mobile.App.Customer.Models;
 using Calvovo.Mobile.App.Customer.Views.Constants;

@@ -8,9 +8,7 @@ using Calvovo.Mobile.App.Customer.Abstractions;
 using Calvovo.Mobile.App.Customer.Constants;
 using Calvovo.Mobile.App.Customer.Extensions;
 using Calvovo.Mobile.App.Customer.Models;
-using Calvovo.Mobile.App.Customer.Models.Page;
 using Calvovo.Mobile.App.Customer.Views;
-using Calvovo.Mobile.App.Customer.Views.Pages;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Utilities;
 

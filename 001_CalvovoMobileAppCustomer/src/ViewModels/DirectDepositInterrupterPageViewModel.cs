@@ -60,7 +60,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             // Tells the page returned to that the notice was dismissed, passed as the string
             // "True".
             parameter.Add("DirectDepositInterrupter_Dismissed", bool.TrueString);
-            await this.NavigateSafeAsync(useModalNavigation: true, parameters: parameter, clearNavigation: true);
+            await this.NavigateSafeAsync(useModalNavigation: true, navigationParameters: parameter, clearNavigationStack: true);
 
             this.IsBusy = false;
         }

@@ -241,7 +241,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
                 // The selected Form is passed under the key that AuthorizationFormPageViewModel
                 // reads in OnNavigatingTo.
-                await this.NavigateSafeAsync(nameof(Customer.Views.AuthorizationFormPage), navigationParameters, null, true, false, NavigationMode.New, true, true);
+                await this.NavigateSafeAsync("AuthorizationFormPage", navigationParameters, null, true, false, NavigationMode.New, true, true);
             }
         }
     }

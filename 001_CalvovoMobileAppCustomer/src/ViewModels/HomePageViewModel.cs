@@ -111,7 +111,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 }
                 await NavigateSafeAsync(
                     pageName: pageName,
-                    parameters: null,
+                    navigationParameters: null,
                     animated: true,
                     navigationMode: NavigationMode.New);
             }
@@ -163,7 +163,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                     }
                     await NavigateSafeAsync(
                         pageName: pageName,
-                        parameters: null,
+                        navigationParameters: null,
                         animated: true,
                         navigationMode: NavigationMode.New);
                 }
@@ -179,7 +179,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                     };
 
                     await NavigateSafeAsync("ClaimContextPage",
-                        parameters: parameters,
+                        navigationParameters: parameters,
                         animated: true,
                         navigationMode: NavigationMode.New);
                 }
@@ -268,7 +268,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
             await NavigateSafeAsync(
                 pageName: "TodoItemsPage",
-                parameters: parameters,
+                navigationParameters: parameters,
                 navigationMode: NavigationMode.New);
         }
     }

@@ -72,7 +72,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 && parameters.TryGet("ContextId", out string contextId)
                 && contextId.Equals(AppResources.MyPayments_Button_UpgradeToDirectDeposit))
             {
-                await this.NavigateSafeAsync(nameof(Views.DirectDepositPage), clearNavigation: true);
+                await this.NavigateSafeAsync(nameof(Views.DirectDepositPage), clearNavigationStack: true);
             }
         }
 
@@ -127,7 +127,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             else
             {
                 await this.DialogService.DisplayAlertAsync(AppResources.Dialog_Title_GenericError, AppResources.Dialog_Message_GenericError, AppResources.Text_Ok);
-                await this.NavigateSafeAsync(clearNavigation: true);
+                await this.NavigateSafeAsync(clearNavigationStack: true);
             }
         }
 
@@ -135,7 +135,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         {
             this.ClaimContext = item.ToClaimContext();
 
-            await this.NavigateSafeAsync(nameof(Views.ViewPaymentsPage), clearNavigation: true);
+            await this.NavigateSafeAsync(nameof(Views.ViewPaymentsPage), clearNavigationStack: true);
         }
     }
 }

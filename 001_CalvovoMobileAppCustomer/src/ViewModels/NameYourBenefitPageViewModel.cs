@@ -10,6 +10,7 @@ using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Extensions;
 using Calvovo.Mobile.IServices.Common.Models;
+using Calvovo.Mobile.IServices.Common.Constants;
 
 namespace Calvovo.Mobile.App.Customer.ViewModels
 {
@@ -102,7 +103,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 			HttpResponse<string> response = await this.dataService.SaveClaimName(this.ClaimContext, this.BenefitName);
 			this.IsBusy = false;
 
-			if (response.ConvertToDerivedResponseCode().Equals(HttpResponseCode.Success))
+			if (response.ConvertToDerivedResponseCode().Equals(DerivedHttpResponseCodes.Success))
 			{
 				await this.DialogService.DisplayAlertAsync(
 					AppResources.Dialog_Title_GenericUpdateSuccess,

@@ -196,7 +196,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                     // With neither a coverage flag nor a claim event id there is no target URL to
                     // use, so the page is left right away.
                     AnalyticsService.TrackException(new Exception("NewClaimPage was navigated to with no proper context"));
-                    await NavigateSafeAsync(null, clearNavigation: true);
+                    await NavigateSafeAsync(null, clearNavigationStack: true);
                     return;
                 }
 
@@ -251,7 +251,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         AppResources.Dialog_Title_NotAuthorized,
                         string.Empty,
                         AppResources.Text_Ok);
-                    await NavigateSafeAsync(null, skipConfirmationParms, clearNavigation: true);
+                    await NavigateSafeAsync(null, skipConfirmationParms, clearNavigationStack: true);
                 }
                 else if (args.Url.Contains(SegmentTimeout, StringComparison.CurrentCultureIgnoreCase))
                 {
@@ -262,9 +262,9 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         AppResources.Dialog_Message_SessionExpired,
                         AppResources.Text_Ok);
                     await NavigateSafeAsync(
-                        $"/{nameof(Views.CustomNavigationPage)}/{nameof(Views.LoginPage)}", skipConfirmationParms,
+                        $"/{nameof(Views.Controls.CustomNavigationPage)}/{nameof(Views.LoginPage)}", skipConfirmationParms,
                         useModalNavigation: true,
-                        clearNavigation: true);
+                        clearNavigationStack: true);
                 }
                 else if (args.Url.Contains(SegmentLogin, StringComparison.CurrentCultureIgnoreCase))
                 {
@@ -297,7 +297,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         nameof(Views.UploadDocumentPage),
                         skipConfirmationParms,
                         useModalNavigation: true,
-                        clearNavigation: true);
+                        clearNavigationStack: true);
                 }
                 else if (args.Url.Contains(SegmentClaimEvent, StringComparison.CurrentCultureIgnoreCase) ||
                     args.Url.Contains(SegmentSavedForLater, StringComparison.CurrentCultureIgnoreCase))
@@ -319,7 +319,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         AppResources.Dialog_Title_FilingNewBenefitLost,
                         AppResources.Dialog_Message_FilingNewBenefitLost,
                         AppResources.Text_Ok);
-                    await NavigateSafeAsync(null, skipConfirmationParms, clearNavigation: true);
+                    await NavigateSafeAsync(null, skipConfirmationParms, clearNavigationStack: true);
                 }
             }
         }
@@ -338,7 +338,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             }
             else
             {
-                await NavigateSafeAsync(null, skipConfirmationParms, clearNavigation: true);
+                await NavigateSafeAsync(null, skipConfirmationParms, clearNavigationStack: true);
             }
         }
     }

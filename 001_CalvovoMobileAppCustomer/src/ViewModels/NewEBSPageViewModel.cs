@@ -14,6 +14,7 @@ using Calvovo.Mobile.App.Customer.Models;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.App.Customer.Views.Models;
 using Xamarin.Essentials;
+using NavigationMode = Prism.Navigation.NavigationMode;
 using Xamarin.Forms;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 
@@ -275,7 +276,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                     args.Cancel = true;
 
                     await this.DialogService.DisplayAlertAsync(AppResources.Dialog_Title_SessionExpired, AppResources.Dialog_Message_SessionExpired, AppResources.Text_Ok);
-                    await this.NavigateSafeAsync($"/{nameof(CustomNavigationPage)}/{nameof(LoginPage)}", null, null, true, false, NavigationMode.New, true);
+                    await this.NavigateSafeAsync($"/{nameof(Views.Controls.CustomNavigationPage)}/{nameof(LoginPage)}", null, null, true, false, NavigationMode.New, true);
                 }
                 // Nothing to do for Login, Welcome, SavedForLater screens. Just indicate busy.
                 else if (args.Url.Contains(SegmentLogin, StringComparison.OrdinalIgnoreCase))

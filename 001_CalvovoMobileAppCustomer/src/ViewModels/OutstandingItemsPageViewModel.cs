@@ -93,7 +93,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             if (this.ClaimContext == null)
             {
                 await this.DialogService.DisplayAlertAsync(AppResources.Dialog_Title_GenericError, AppResources.Dialog_Message_GenericError, AppResources.Text_Ok);
-                await this.NavigateSafeAsync(clearNavigation: true);
+                await this.NavigateSafeAsync(clearNavigationStack: true);
                 return;
             }
 
@@ -165,11 +165,11 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             {
                 switch (selectedItem.CellType)
                 {
-                    case OutstandingItemTypeCell.Message:
+                    case OutstandingItemTypeCell.DateFieldCell:
                         await this.SendMessage(selectedItem, actionIndex);
                         break;
-                    case OutstandingItemTypeCell.Link1:
-                    case OutstandingItemTypeCell.Link2:
+                    case OutstandingItemTypeCell.OneActionCell:
+                    case OutstandingItemTypeCell.TwoActionCell:
                         {
                             string viewName = selectedItem.Actions[actionIndex].LinkNavigationKey;
                             if (!string.IsNullOrWhiteSpace(viewName))

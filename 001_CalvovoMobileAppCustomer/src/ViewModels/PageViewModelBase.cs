@@ -1,7 +1,10 @@
 namespace Calvovo.Mobile.App.Customer.ViewModels
 {
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Threading.Tasks;
     using Prism.Commands;
+    using Prism.Common;
     using Extensions;
     using IServices.Common.Abstractions;
     using Prism.Mvvm;
@@ -10,6 +13,9 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
     using Prism.Services;
     using Views;
     using Views.Abstractions;
+    using Views.Controls;
+    using Views.Models;
+    using Xamarin.Forms;
 
     /// <summary>
     /// Defines the <see cref="PageViewModelBase" />
@@ -75,12 +81,12 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             // key surfaces as a failed navigation with the generic error dialog.
             this.navigateToKeyCommand = new DelegateCommand<string>(async key =>
             {
-                await this.NavigateSafeAsync(name: key, useModalNavigation: false);
+                await this.NavigateSafeAsync(pageName: key, useModalNavigation: false);
             });
 
             this.navigateToKeyModalCommand = new DelegateCommand<string>(async key =>
             {
-                await this.NavigateSafeAsync(name: key, useModalNavigation: true);
+                await this.NavigateSafeAsync(pageName: key, useModalNavigation: true);
             });
 
             // Captured once because GetType is the derived view model, giving each page its own
@@ -236,25 +242,59 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         /// <summary>
         /// The NavigateSafeAsync
         /// </summary>
-        /// <param name="name">The name<see cref="string"/></param>
-        /// <param name="parameters">The parameters<see cref="NavigationParameters"/></param>
+        /// <param name="pageName">The page or path to open; without one the navigation goes back.</param>
+        /// <param name="navigationParameters">The navigationParameters<see cref="NavigationParameters"/></param>
         /// <param name="useModalNavigation">The useModalNavigation<see cref="bool?"/></param>
         /// <param name="animated">The animated<see cref="bool"/></param>
         /// <param name="throwExceptions">The throwExceptions<see cref="bool"/></param>
         /// <param name="navigationMode">The navigationMode<see cref="NavigationMode"/></param>
         /// <param name="sendClaimContext">The sendClaimContext<see cref="bool"/></param>
         /// <param name="track">The track<see cref="bool"/></param>
+        /// <param name="clearNavigationStack">Removes the pages between the root of this page's
+        /// navigation stack and the page navigated to, so Back from there returns to the root.</param>
+        /// <param name="absoluteBack">Going back from inside a modal navigation page closes that
+        /// whole modal, not only this page.</param>
+        /// <param name="showLoading">Sets IsBusy while the navigation runs.</param>
+        /// <param name="showNavigationErrorAlert">Shows the generic error alert when the navigation
+        /// fails.</param>
+        /// <param name="wrapInNavigationPage">Opens a page shown modally by a relative name inside a
+        /// CustomNavigationPage.</param>
+        /// <param name="deselectPreviousTab">Opening the root page of another tab of the tabbed page
+        /// switches to that tab, popped to its root, instead of pushing the page into this one.</param>
+        /// <param name="recycleNavigation">Opening a page that is already lower in this navigation
+        /// stack goes back to it instead of opening a second one.</param>
         /// <returns>The <see cref="Task{bool}"/></returns>
         protected async Task<bool> NavigateSafeAsync(
-            string name = null,
-            NavigationParameters parameters = null,
+            string pageName = null,
+            NavigationParameters navigationParameters = null,
             bool? useModalNavigation = null,
             bool animated = true,
             bool throwExceptions = false,
             NavigationMode navigationMode = NavigationMode.New,
             bool sendClaimContext = true,
-            bool track = true)
+            bool track = true,
+            bool clearNavigationStack = false,
+            bool absoluteBack = false,
+            bool showLoading = true,
+            bool showNavigationErrorAlert = true,
+            bool wrapInNavigationPage = false,
+            bool deselectPreviousTab = false,
+            bool recycleNavigation = false)
         {
+            var page = (this.navigationService as IPageAware)?.Page;
+            var navigationPage = page?.Parent as NavigationPage;
+            var wasBusy = this.IsBusy;
+            if (showLoading)
+            {
+                this.IsBusy = true;
+            }
+
+            // Without a page name there is nowhere new to go, so the navigation goes back.
+            if (pageName == null)
+            {
+                navigationMode = NavigationMode.Back;
+            }
+
             // Navigation runs inside the analytics wrapper, so with throwExceptions false a
             // failing navigation returns false instead of throwing.
             var success = await this.analyticsService.TryAndTrackAsync(
@@ -264,23 +304,66 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                     // set that carries the claim context.
                     if (sendClaimContext)
                     {
-                        parameters = this.AddClaimContextToParameters(parameters);
+                        navigationParameters = this.AddClaimContextToParameters(navigationParameters);
+                    }
+
+                    var pageType = (deselectPreviousTab || recycleNavigation) && navigationMode.Equals(NavigationMode.New)
+                        ? PageNavigationRegistry.GetPageType(pageName) : null;
+                    var tab = (navigationPage?.Parent as TabbedPage)?.Children.FirstOrDefault(t => pageType != null && (t as NavigationPage)?.RootPage?.GetType() == pageType);
+                    var recycled = navigationPage?.Navigation.NavigationStack.LastOrDefault(p => pageType != null && p != page && p.GetType() == pageType);
+
+                    if (deselectPreviousTab && tab != null && tab != navigationPage)
+                    {
+                        CrossMessaging.Current.GetEvent<NavigateToRootTabEvent>().Publish(((TabbedPage)tab.Parent).Children.IndexOf(tab));
+                        return;
+                    }
+
+                    if (recycleNavigation && recycled != null)
+                    {
+                        this.RemovePages(navigationPage, navigationPage.Navigation.NavigationStack.SkipWhile(p => p != recycled).Skip(1).TakeWhile(p => p != page));
+                        navigationMode = NavigationMode.Back;
+                    }
+
+                    if (clearNavigationStack && navigationPage != null)
+                    {
+                        this.RemovePages(navigationPage, navigationPage.Navigation.NavigationStack.Skip(1).TakeWhile(p => p != page));
                     }
 
                     // Only New and Back are handled; any other mode does nothing, and the outcome
                     // then depends on the wrapper's result.
                     if (navigationMode.Equals(NavigationMode.New))
                     {
-                        await this.navigationService
-                        .NavigateAsync(name, parameters, useModalNavigation, animated);
+                        var relative = !pageName.StartsWith("/");
+                        await this.navigationService.NavigateAsync(
+                            wrapInNavigationPage && useModalNavigation == true && relative ? $"{nameof(CustomNavigationPage)}/{pageName}" : pageName,
+                            navigationParameters,
+                            useModalNavigation,
+                            animated);
+
+                        // Once a page is pushed above it, this page goes too, unless it is the root.
+                        if (clearNavigationStack && relative && navigationPage != null && navigationPage.CurrentPage != page && navigationPage.RootPage != page)
+                        {
+                            this.RemovePages(navigationPage, new[] { page });
+                        }
                     }
                     else if (navigationMode.Equals(NavigationMode.Back))
                     {
+                        // A page inside a modal navigation page leaves it whole, closing the modal.
+                        if (absoluteBack && Application.Current.MainPage.Navigation.ModalStack.Contains(navigationPage))
+                        {
+                            useModalNavigation = true;
+                        }
+
                         await this.navigationService
-                            .GoBackAsync(parameters, useModalNavigation, animated);
+                            .GoBackAsync(navigationParameters, useModalNavigation, animated);
                     }
                 },
                 throwExceptions);
+
+            if (showLoading)
+            {
+                this.IsBusy = wasBusy;
+            }
 
             // Tracking happens after the attempt so the recorded success flag reflects the real
             // outcome.
@@ -288,15 +371,15 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             {
                 this.analyticsService.TrackNavigation(
                     this.propertyName,
-                    name ?? string.Empty,
+                    pageName ?? string.Empty,
                     this.claimContext,
                     navigationMode,
                     success);
             }
 
-            // Every failed navigation shows the generic error here, so callers must not show their
-            // own dialog for the same failure.
-            if (!success)
+            // Every failed navigation shows the generic error here unless the caller asks not to,
+            // so callers must not show their own dialog for the same failure.
+            if (!success && showNavigationErrorAlert)
             {
                 await this.dialogService.DisplayAlertAsync(
                     AppResources.Dialog_Title_GenericError,
@@ -305,6 +388,25 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             }
 
             return success;
+        }
+
+        /// <summary>
+        /// Goes back as the hardware back button asks, through the leave checks of the page.
+        /// </summary>
+        internal Task<bool> NavigateBackAsync(NavigationParameters navigationParameters) =>
+            this.NavigateSafeAsync(navigationParameters: navigationParameters, navigationMode: NavigationMode.Back);
+
+        /// <summary>
+        /// Takes pages out of this page's navigation stack and destroys them as a pop would.
+        /// </summary>
+        private void RemovePages(NavigationPage navigationPage, IEnumerable<Page> pages)
+        {
+            foreach (var removed in pages.ToList())
+            {
+                navigationPage.Navigation.RemovePage(removed);
+                (removed as IDestructible)?.Destroy();
+                (removed.BindingContext as IDestructible)?.Destroy();
+            }
         }
 
         /// <summary>

@@ -96,7 +96,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 					NavigationParameters newClaimContextParameters = new NavigationParameters();
 					newClaimContextParameters.Add("ActionDescription", item.ActionDescription);
 					newClaimContextParameters.Add("ListPredicate", predicate);
-					await NavigateSafeAsync("ClaimContextPage", newClaimContextParameters, modal: true, navigationMode: NavigationMode.New, showNavigationErrorAlert: false);
+					await NavigateSafeAsync("ClaimContextPage", newClaimContextParameters, useModalNavigation: true, navigationMode: NavigationMode.New, showNavigationErrorAlert: false);
 
                     IsBusy = false;
 					return;
@@ -118,8 +118,8 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 			bool isNavigationSuccessful = await NavigateSafeAsync(
                 this.relativeToPage ? item.NavigationKey : item.Uri,
                 parametersToSend,
-                modal: item.Modal,
-                isAnimated: false,
+                useModalNavigation: item.Modal,
+                animated: false,
                 wrapInNavigationPage: true,
                 navigationMode: NavigationMode.New,
                 showNavigationErrorAlert: true);

@@ -85,7 +85,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         {
             base.OnNavigatingTo(parameters);
 
-            if (!IsBackNavigation(parameters))
+            if (!parameters.IsBackNavigation())
             {
                 bool launchedLocalAuth = false;
 

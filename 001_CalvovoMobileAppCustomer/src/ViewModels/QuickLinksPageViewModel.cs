@@ -57,7 +57,7 @@ internal class QuickLinksPageViewModel : PageViewModelBaseNav
                     new Prism.Navigation.NavigationParameters();
                 item.NavigationParameters.Add("NavigationSource", "QuickLinksPage");
 
-                await this.NavigateToItem(item, passedInContext: null);
+                await this.NavigateToItem(item, claimContextParameters: null);
             });
     }
 

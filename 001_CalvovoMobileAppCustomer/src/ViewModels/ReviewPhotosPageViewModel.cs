@@ -155,7 +155,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 {"PhotoList", PhotoList }
             };
 
-            await NavigateSafeAsync(parameters: parameters, animated: true, showLoading: false, navigationMode: NavigationMode.Back);
+            await NavigateSafeAsync(navigationParameters: parameters, animated: true, showLoading: false, navigationMode: NavigationMode.Back);
         }
 
         /// <summary>
@@ -177,7 +177,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 {
                     {ViewDocumentPageViewModel.NavParameters.PhotoPath, SelectedPhotos[0].FilePath }
                 };
-                await NavigateSafeAsync(nameof(ViewDocumentPage), parameters: parameters, navigationMode: NavigationMode.UseModalAbsoluteAnimation);
+                await NavigateSafeAsync(nameof(ViewDocumentPage), navigationParameters: parameters, useModalNavigation: true);
             }
         }
         #endregion

@@ -15,6 +15,7 @@ using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.App.Customer.Views.Models;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Extensions;
+using Calvovo.Mobile.IServices.Common.Constants;
 
 namespace Calvovo.Mobile.App.Customer.ViewModels
 {
@@ -254,7 +255,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             if (!parameters.IsBackNavigation())
             {
                 var claimListResponse = await this.dataService.GetClaimList();
-                if (claimListResponse.ConvertToDerivedResponseCode().Equals(ResponseCode.Success))
+                if (claimListResponse.ConvertToDerivedResponseCode().Equals(DerivedHttpResponseCodes.Success))
                 {
                     var claimTypes = claimListResponse.Content.ActiveClaimTypes;
 
@@ -345,8 +346,8 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 }
                 if (removeAuthentication)
                 {
-                    searchList.Remove(searchList.Find((i) => i.NavigationKey == nameof(Views.Passcode.LocalAuthenticationPage)));
-                    RecentlySearchedList.Remove(RecentlySearchedList.Find((i) => i.NavigationKey == nameof(Views.Passcode.LocalAuthenticationPage)));
+                    searchList.Remove(searchList.Find((i) => i.NavigationKey == nameof(Views.LocalAuthenticationPage)));
+                    RecentlySearchedList.Remove(RecentlySearchedList.Find((i) => i.NavigationKey == nameof(Views.LocalAuthenticationPage)));
                 }
             }
 

@@ -49,13 +49,13 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
             // Pages are trimmed from the stack only on forward navigation, so going back keeps the
             // sign-in pages reachable.
-            if (!IsBackNavigation(parameters))
+            if (!parameters.IsBackNavigation())
             {
                 if (navHelper?.IsSignInComplete ?? false)
                 {
                     // Once sign-in is complete, the pages recorded in ReturnedKeys are removed, so
                     // back cannot return into the sign-in flow.
-                    RemoveLastPageWithKeys(navHelper.ReturnedKeys);
+                    NavigationService.RemoveLastPageWithKeys(navHelper.ReturnedKeys);
                 }
             }
         }

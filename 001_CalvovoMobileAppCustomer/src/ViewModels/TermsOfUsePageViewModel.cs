@@ -80,11 +80,11 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         {
             base.OnNavigatedFrom(parameters);
 
-            if (!IsBackNavigation(parameters))
+            if (!parameters.IsBackNavigation())
             {
                 if (navHelper?.IsSignInComplete ?? false)
                 {
-                    RemoveLastPageWithKeys(navHelper.ReturnedKeys);
+                    NavigationService.RemoveLastPageWithKeys(navHelper.ReturnedKeys);
                 }
             }
         }

@@ -9,6 +9,7 @@ using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Extensions;
 using Calvovo.Mobile.IServices.Common.Models;
+using Calvovo.Mobile.IServices.Common.Constants;
 using Xamarin.Forms;
 
 namespace Calvovo.Mobile.App.Customer.ViewModels
@@ -128,7 +129,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                     var result = await this.dataService.SetTextingPreference(pref, phoneNumer);
                     this.IsBusy = false;
 
-                    if (result.ConvertToDerivedResponseCode() == HttpResponseMessageType.Success)
+                    if (result.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success)
                     {
                         if (pref.Equals("8449"))
                         {

@@ -15,6 +15,7 @@ using Calvovo.Mobile.App.Customer.Models;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Extensions;
 using Xamarin.Essentials;
+using NavigationMode = Prism.Navigation.NavigationMode;
 using IAnalyticsService = Calvovo.Mobile.IServices.Common.Abstractions.IAnalyticsService;
 using IMedia = Plugin.Media.Abstractions.IMedia;
 

@@ -73,7 +73,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             // read it as a string.
             parameters.Add(NavParameters.Dismissed, bool.TrueString);
             // Closes the modal and returns to the previous page with the dismissed flag set.
-            await NavigateSafeAsync(parameters: parameters, useModalNavigation: true, animated: true, showLoading: false, navigationMode: NavigationMode.Back);
+            await NavigateSafeAsync(navigationParameters: parameters, useModalNavigation: true, animated: true, showLoading: false, navigationMode: NavigationMode.Back);
 
             IsBusy = false;
         }

@@ -43,7 +43,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             // Validation runs on every change to the answer, so the error text appears and clears
             // as the user types.
             this.SecurityAnswer = new ValidatableProperty<string>(
-                onPropertyChanged: () => this.IsValid()
+                valueChanged: () => this.IsValid()
             );
         }
 

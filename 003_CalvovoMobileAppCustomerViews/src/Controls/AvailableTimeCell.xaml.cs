@@ -1,6 +1,5 @@
 namespace Calvovo.Mobile.App.Customer.Views.Controls
 {
-    using App.Views;
     using Views.Abstractions;
     using Views.Models;
     using Xamarin.Forms;

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Calvovo.Mobile.App.Customer.Views.Controls
 {
-    [XamlFilePath("Controls/AvailableTimeFrame.xaml")]
 	public partial class AvailableTimeFrame: AbsoluteLayout, IAdaptForIdiom
     {
         /// <summary>
@@ -51,7 +50,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(
             nameof(ItemsSource),
             typeof(IEnumerable),
-            typeof(ItemsView));
+            typeof(IServices.Common.Views.Controls.ItemsView));
 
         public IEnumerable ItemsSource
         {
@@ -141,7 +140,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
         /// </summary>
         private void ListView_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName.Equals(Layout.HeightProperty.PropertyName) || e.PropertyName.Equals(Layout.HeightRequestProperty.PropertyName))
+            if (e.PropertyName.Equals(VisualElement.HeightProperty.PropertyName) || e.PropertyName.Equals(VisualElement.HeightRequestProperty.PropertyName))
             {
                 // Skips the unmeasured state, where Height is not above zero, so the panel never
                 // shrinks to cellHeight alone.

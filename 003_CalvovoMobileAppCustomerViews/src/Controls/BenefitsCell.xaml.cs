@@ -1,10 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Calvovo.Mobile.App.Customer.Models.Enums;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
-using Calvovo.Mobile.IServices.Common.Models.Exposed;
-using Calvovo.Mobile.IServices.Common.Views.Abstractions;
 
 namespace Calvovo.Mobile.App.Customer.Views.Controls
 {

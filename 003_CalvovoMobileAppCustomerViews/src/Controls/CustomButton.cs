@@ -24,7 +24,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
             propertyName: nameof(GradientDirection),
             returnType: typeof(GradientOrientation),
             declaringType: typeof(CustomButton),
-            defaultValue: GradientOrientation.Horizontal);
+            defaultValue: GradientOrientation.LeftRight);
 
         /// <summary>
         /// Null means no start colour was given, unlike any real colour, including transparent.

@@ -1,6 +1,6 @@
 using System.Windows.Input;
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
-using Calvovo.Mobile.App.Customer.Views.Screens.Onboarding;
+using Calvovo.Mobile.App.Customer.ViewModels;
 using Xamarin.Forms;
 
 namespace Calvovo.Mobile.App.Customer.Views.Controls
@@ -47,12 +47,24 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
         /// </summary>
         public static readonly double HeaderShadowHeight = Device.RuntimePlatform.Equals(Device.Android) ? 16 : 20;
 
+        /// <summary>
+        /// Side margins of content under the header, as the tab pages use them: 26.5 on a phone,
+        /// scaled by the screen width.
+        /// </summary>
+        public static readonly Thickness CommonHorizontalMargin = BenefitsPage.CommonHorizontalMargin;
+
+        /// <summary>
+        /// Margin of a back button placed in a page's own header: the common side margin on the
+        /// left.
+        /// </summary>
+        public static readonly Thickness customHeaderDestopMargins = new Thickness(CommonHorizontalMargin.Left, 0, 0, 0);
+
         public CustomHeader()
         {
             // Picks up NavigateBackCommand from the inherited BindingContext. Any page whose view
             // model has that command gets back navigation without extra wiring.
             this.SetBinding(CustomHeader.BackCommandProperty,
-                new Binding(nameof(OnboardingViewModelBase.NavigateBackCommand)));
+                new Binding(nameof(PageViewModelBase.NavigateBackCommand)));
 
             InitializeComponent();
 

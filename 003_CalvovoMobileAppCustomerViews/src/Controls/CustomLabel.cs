@@ -16,5 +16,24 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
             get { return (double)GetValue(LineHeightProperty); }
             set { SetValue(LineHeightProperty, value); }
         }
+
+        /// <summary>
+        /// The font size to come back to. Label itself never reads this value.
+        /// </summary>
+        public double OriginalFontSize { get; set; }
+
+        /// <summary>
+        /// A font size per idiom with its own choice for small phones; it converts to the size
+        /// for this device.
+        /// </summary>
+        public class LabelFontSize
+        {
+            public OnIdiomExtended<double> SmallPhone { get; set; }
+
+            public OnIdiomExtended<double> Phone { get; set; }
+
+            public static implicit operator double(LabelFontSize fontSize) =>
+                SizingUtilities.IsSmallPhone() ? fontSize.SmallPhone : fontSize.Phone;
+        }
     }
 }

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Calvovo.Mobile.App.Customer.Views.Abstractions;
-using Calvovo.Mobile.IServices.Common.Views.Abstractions;
 
 namespace Calvovo.Mobile.App.Customer.Views.Controls
 {

@@ -10,7 +10,6 @@ using System.ComponentModel;
 
 namespace Calvovo.Mobile.App.Customer.Views.Controls
 {
-    [XamlFilePath("Controls/OutstandingItemCellBase.xaml")]
     public partial class OutstandingItemCellBase : TransparentViewCell, IAdaptForIdiom
     {
         /// <summary>

@@ -1,7 +1,5 @@
 namespace Calvovo.Mobile.App.Customer.Views.Controls
 {
-    using App.Views;
-    using Services.Common.Views.Controls;
     using System;
     using Views.Abstractions;
     using Xamarin.Forms;

@@ -5,13 +5,15 @@ namespace Calvovo.Mobile.IServices.Common.Models
 	/// </summary>
 	public enum Environments
 	{
-		Local,
-		Virtual,
-		Development1,
-		Development2,
-        IntegratedTest1,
-        IntegratedTest2,
-        UserAcceptance,
-		Production
+		Development,
+		DevEnv,
+		BusinessTest,
+		Localhost,
+        AcceptanceTest,
+        ProductionMaintenance,
+        ProductionUAT,
+		Production,
+		// The app starts in Customer, the local environment (UrlBase http://localhost:5001/).
+		Customer = Development
 	}
 }

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+
+namespace Calvovo.Mobile.App.Customer.Constants
+{
+    /// <summary>
+    /// Code sets of the contact information form: code (as the backend sends and takes it) to the
+    /// name the pickers show.
+    /// </summary>
+    public static class Codesets
+    {
+        public static readonly Dictionary<string, string> Countries = new Dictionary<string, string>
+        {
+            { "US", "United States" },
+            { "CA", "Canada" }
+        };
+
+        public static readonly Dictionary<string, string> JurisdictionsUS = new Dictionary<string, string>
+        {
+            { "AL", "Alabama" }, { "AK", "Alaska" }, { "AZ", "Arizona" }, { "AR", "Arkansas" },
+            { "CA", "California" }, { "CO", "Colorado" }, { "CT", "Connecticut" }, { "DE", "Delaware" },
+            { "DC", "District of Columbia" }, { "FL", "Florida" }, { "GA", "Georgia" }, { "HI", "Hawaii" },
+            { "ID", "Idaho" }, { "IL", "Illinois" }, { "IN", "Indiana" }, { "IA", "Iowa" },
+            { "KS", "Kansas" }, { "KY", "Kentucky" }, { "LA", "Louisiana" }, { "ME", "Maine" },
+            { "MD", "Maryland" }, { "MA", "Massachusetts" }, { "MI", "Michigan" }, { "MN", "Minnesota" },
+            { "MS", "Mississippi" }, { "MO", "Missouri" }, { "MT", "Montana" }, { "NE", "Nebraska" },
+            { "NV", "Nevada" }, { "NH", "New Hampshire" }, { "NJ", "New Jersey" }, { "NM", "New Mexico" },
+            { "NY", "New York" }, { "NC", "North Carolina" }, { "ND", "North Dakota" }, { "OH", "Ohio" },
+            { "OK", "Oklahoma" }, { "OR", "Oregon" }, { "PA", "Pennsylvania" }, { "RI", "Rhode Island" },
+            { "SC", "South Carolina" }, { "SD", "South Dakota" }, { "TN", "Tennessee" }, { "TX", "Texas" },
+            { "UT", "Utah" }, { "VT", "Vermont" }, { "VA", "Virginia" }, { "WA", "Washington" },
+            { "WV", "West Virginia" }, { "WI", "Wisconsin" }, { "WY", "Wyoming" }
+        };
+
+        public static readonly Dictionary<string, string> JurisdictionsCAN = new Dictionary<string, string>
+        {
+            { "AB", "Alberta" }, { "BC", "British Columbia" }, { "MB", "Manitoba" }, { "NB", "New Brunswick" },
+            { "NL", "Newfoundland and Labrador" }, { "NS", "Nova Scotia" }, { "NT", "Northwest Territories" },
+            { "NU", "Nunavut" }, { "ON", "Ontario" }, { "PE", "Prince Edward Island" }, { "QC", "Quebec" },
+            { "SK", "Saskatchewan" }, { "YT", "Yukon" }
+        };
+
+        public static readonly Dictionary<string, string> PhoneNumberTypes = new Dictionary<string, string>
+        {
+            { "HOME", "Home" },
+            { "MOBILE", "Mobile" },
+            { "WORK", "Work" }
+        };
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace Calvovo.Mobile.App.Customer.Views.ValueConverters
+{
+	/// <summary>
+	/// A title put into the composite format in the parameter (for example "{0} details"); without
+	/// a parameter the value's text.
+	/// </summary>
+	public class FormattedTitleConverter : IValueConverter
+	{
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			return parameter is string format ? string.Format(culture, format, value) : value?.ToString();
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			throw new NotSupportedException();
+		}
+	}
+}

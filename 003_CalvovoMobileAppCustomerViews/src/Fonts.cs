@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xamarin.Forms;
 
 namespace Calvovo.Mobile.App.Customer.Views
@@ -16,12 +17,12 @@ namespace Calvovo.Mobile.App.Customer.Views
 				new On
 				{
 					// Only Android and iOS are listed; other platforms get no value here.
-					Platform = { "Android" },
+					Platform = new List<string> { "Android" },
 					Value = "OpenSans-Bold.ttf#OpenSans-Bold"
 				},
 				new On
 				{
-					Platform = { "iOS" },
+					Platform = new List<string> { "iOS" },
 					Value = "OpenSans-Bold"
 				}
 			}
@@ -33,12 +34,12 @@ namespace Calvovo.Mobile.App.Customer.Views
 			{
 				new On
 				{
-					Platform = { "Android" },
+					Platform = new List<string> { "Android" },
 					Value = "OpenSans-Italic.ttf#OpenSans-Italic"
 				},
 				new On
 				{
-					Platform = { "iOS" },
+					Platform = new List<string> { "iOS" },
 					Value = "OpenSans-Italic"
 				}
 			}
@@ -50,12 +51,12 @@ namespace Calvovo.Mobile.App.Customer.Views
 			{
 				new On
 				{
-					Platform = { "Android" },
+					Platform = new List<string> { "Android" },
 					Value = "OpenSans-Light.ttf#OpenSans-Light"
 				},
 				new On
 				{
-					Platform = { "iOS" },
+					Platform = new List<string> { "iOS" },
 					Value = "OpenSans-Light"
 				}
 			}
@@ -67,12 +68,12 @@ namespace Calvovo.Mobile.App.Customer.Views
 			{
 				new On
 				{
-					Platform = { "Android" },
+					Platform = new List<string> { "Android" },
 					Value = "OpenSans-Regular.ttf#OpenSans-Regular"
 				},
 				new On
 				{
-					Platform = { "iOS" },
+					Platform = new List<string> { "iOS" },
 					Value = "OpenSans-Regular"
 				}
 			}
@@ -84,12 +85,12 @@ namespace Calvovo.Mobile.App.Customer.Views
 			{
 				new On
 				{
-					Platform = { "Android" },
+					Platform = new List<string> { "Android" },
 					Value = "OpenSans-SemiBold.ttf#OpenSans-SemiBold"
 				},
 				new On
 				{
-					Platform = { "iOS" },
+					Platform = new List<string> { "iOS" },
 					Value = "OpenSans-SemiBold"
 				}
 			}
@@ -101,12 +102,12 @@ namespace Calvovo.Mobile.App.Customer.Views
 			{
 				new On
 				{
-					Platform = { "Android" },
+					Platform = new List<string> { "Android" },
 					Value = "OpenSans-SemiboldItalic.ttf#OpenSans-SemiboldItalic"
 				},
 				new On
 				{
-					Platform = { "iOS" },
+					Platform = new List<string> { "iOS" },
 					Value = "OpenSans-SemiboldItalic"
 				}
 			}

@@ -18,6 +18,9 @@ namespace Calvovo.Host
         private readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         public int ThreadId { get; private set; } = -1;
 
+        /// <summary>Raised with an exception that escaped a piece of work (the phone's crash report).</summary>
+        public event Action<Exception> Unhandled;
+
         public override void Post(SendOrPostCallback d, object state) => queue.Add(() => d(state));
         public override void Send(SendOrPostCallback d, object state)
         {
@@ -48,10 +51,10 @@ namespace Calvovo.Host
             return true;
         }
 
-        private static void Run(Action action)
+        private void Run(Action action)
         {
             try { action(); }
-            catch (Exception ex) { Console.WriteLine($"! unhandled: {ex.GetType().Name}: {ex.Message}"); Log.Write("unhandled " + ex); }
+            catch (Exception ex) { Console.WriteLine($"! unhandled: {ex.GetType().Name}: {ex.Message}"); Log.Write("unhandled " + ex); Unhandled?.Invoke(ex); }
         }
     }
 
@@ -65,12 +68,11 @@ namespace Calvovo.Host
         }
     }
 
+    /// <summary>Xamarin.Forms keeps one ticker for the process: its ticks go to the main loop of the platform set now.</summary>
     internal class HostTicker : Ticker
     {
-        private readonly MainLoop loop;
         private Timer timer;
-        public HostTicker(MainLoop loop) { this.loop = loop; }
-        protected override void EnableTimer() => timer = new Timer(_ => loop.Invoke(() => SendSignals()), null, 16, 16);
+        protected override void EnableTimer() => timer = new Timer(_ => Device.BeginInvokeOnMainThread(() => SendSignals()), null, 16, 16);
         protected override void DisableTimer() { timer?.Dispose(); timer = null; }
     }
 
@@ -95,7 +97,7 @@ namespace Calvovo.Host
         public string RuntimePlatform => "Host";
 
         public void BeginInvokeOnMainThread(Action action) => loop.Invoke(action);
-        public Ticker CreateTicker() => new HostTicker(loop);
+        public Ticker CreateTicker() => new HostTicker();
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
         public string GetHash(string input) => GetMD5Hash(input);
         public string GetMD5Hash(string input)

@@ -9,8 +9,7 @@ namespace Prism.Behaviors
     /// <summary>
     /// Runs <see cref="Command"/> when the attached element raises <see cref="EventName"/>. The
     /// command gets CommandParameter if set, else the event args run through EventArgsConverter, else
-    /// the value at EventArgsParameterPath in the event args (e.g. "Item"), else
-    /// null: to pass the event args themselves, use a pass-through EventArgsConverter.
+    /// null (a pass-through EventArgsConverter hands over the event args themselves).
     /// </summary>
     public class EventToCommandBehavior : Behavior<VisualElement>
     {
@@ -18,7 +17,6 @@ namespace Prism.Behaviors
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(EventToCommandBehavior));
         public static readonly BindableProperty EventArgsConverterProperty = BindableProperty.Create(nameof(EventArgsConverter), typeof(IValueConverter), typeof(EventToCommandBehavior));
-        public static readonly BindableProperty EventArgsParameterPathProperty = BindableProperty.Create(nameof(EventArgsParameterPath), typeof(string), typeof(EventToCommandBehavior));
 
         private VisualElement associatedObject;
         private EventInfo eventInfo;
@@ -31,8 +29,6 @@ namespace Prism.Behaviors
         public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
 
         public IValueConverter EventArgsConverter { get => (IValueConverter)GetValue(EventArgsConverterProperty); set => SetValue(EventArgsConverterProperty, value); }
-
-        public string EventArgsParameterPath { get => (string)GetValue(EventArgsParameterPathProperty); set => SetValue(EventArgsParameterPathProperty, value); }
 
         protected override void OnAttachedTo(VisualElement bindable)
         {
@@ -62,17 +58,8 @@ namespace Prism.Behaviors
             var command = Command;
             if (command == null) return;
             var parameter = CommandParameter;
-            if (parameter == null && eventArgs != null)
-            {
-                if (EventArgsConverter != null)
-                    parameter = EventArgsConverter.Convert(eventArgs, typeof(object), null, System.Globalization.CultureInfo.CurrentUICulture);
-                else if (!string.IsNullOrEmpty(EventArgsParameterPath))
-                {
-                    parameter = eventArgs;
-                    foreach (var name in EventArgsParameterPath.Split('.'))
-                        parameter = parameter?.GetType().GetRuntimeProperty(name)?.GetValue(parameter);
-                }
-            }
+            if (parameter == null && eventArgs != null && EventArgsConverter != null)
+                parameter = EventArgsConverter.Convert(eventArgs, typeof(object), null, System.Globalization.CultureInfo.CurrentUICulture);
             if (command.CanExecute(parameter)) command.Execute(parameter);
         }
     }

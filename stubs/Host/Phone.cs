@@ -1,10 +1,7 @@
 // Stands in for the phone (Android host): starts the app as MainActivity does, shows the page on top as text and takes the user's commands.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Switch = Xamarin.Forms.Switch;
-using ItemsView = Calvovo.Mobile.IServices.Common.Views.Controls.ItemsView;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -23,6 +20,8 @@ using Plugin.VersionTracking;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using AppType = Calvovo.Mobile.App.Customer.App;
+using ItemsView = Calvovo.Mobile.IServices.Common.Views.Controls.ItemsView;
+using Switch = Xamarin.Forms.Switch;
 
 namespace Calvovo.Host
 {
@@ -46,7 +45,7 @@ namespace Calvovo.Host
     public class Phone
     {
         public const string Commands =
-            "tap NAME|TEXT | type NAME TEXT | pick NAME N | item NAME N | date NAME yyyy-mm-dd | web NAME URL | back | answer BUTTON | " +
+            "tap NAME|TEXT | type NAME TEXT | pick NAME N | item NAME N | date NAME yyyy-mm-dd | scroll NAME | web NAME URL | back | answer BUTTON | " +
             "sensor on|off | network on|off | sleep | resume | wait SECONDS | screen | quit";
 
         private static readonly Rectangle ScreenBounds = new Rectangle(0, 0, 375, 667);
@@ -76,8 +75,11 @@ namespace Calvovo.Host
         /// <summary>Exceptions that escaped the app's code.</summary>
         public List<Exception> Errors { get; } = new List<Exception>();
 
-        /// <summary>How long the main loop must stay quiet (no work, no request in flight) before a command counts as done.</summary>
-        public int QuietMs { get; set; } = 300;
+        /// <summary>
+        /// How long the main loop must stay quiet (no work, no request in flight) before a command
+        /// counts as done: longer than the half-second pauses the app takes before some navigations.
+        /// </summary>
+        public int QuietMs { get; set; } = 600;
 
         public bool Asleep => asleep;
 
@@ -156,6 +158,7 @@ namespace Calvovo.Host
                     case "pick": Pick(Find(name), Number(rest)); break;
                     case "item": Item(Find(name), Number(rest)); break;
                     case "date": SetDate(Find(name), DateTime.ParseExact(rest ?? string.Empty, "yyyy-MM-dd", CultureInfo.InvariantCulture)); break;
+                    case "scroll": ScrollToEnd(Find(name)); break;
                     case "web": Navigate(Find(name) as WebView ?? throw new CommandException($"{name} is not a web view"), rest); break;
                     case "back": note = Back(); break;
                     case "answer": AnswerDialog(command.Trim().Substring(parts[0].Length).Trim()); break;
@@ -330,6 +333,17 @@ namespace Calvovo.Host
             Edit(picker, () => picker.Date = date);
         }
 
+        /// <summary>The finger scrolls a web view or scroll view to its end (what the renderers report).</summary>
+        private void ScrollToEnd(VisualElement element)
+        {
+            switch (element)
+            {
+                case ExtendedWebView web: web.OnScroll(0, web.ScrollPositionY + (int)Math.Max(web.Height, ScreenBounds.Height), true); break;
+                case ScrollView scroll: scroll.SetScrolledPosition(0, Math.Max(0, scroll.ContentSize.Height - scroll.Height)); break;
+                default: throw new CommandException($"{NameOf(element)} does not scroll");
+            }
+        }
+
         /// <summary>As the keyboard or a picker dialog does: the control gets focus, takes the value, loses focus.</summary>
         private static void Edit(VisualElement element, Action change)
         {
@@ -344,9 +358,13 @@ namespace Calvovo.Host
             {
                 var rows = Rows(list).ToList();
                 if (index < 0 || index >= rows.Count) throw new CommandException($"{NameOf(element)} has {rows.Count} items");
+                // The finger lands on the row's view: its own tap gesture takes the touch, else the list reports the row.
                 var (group, row, _) = rows[index];
-                if (list.IsGroupingEnabled) list.NotifyRowTapped(group, row, null);
-                else list.NotifyRowTapped(row, null);
+                var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+                var cell = list.IsGroupingEnabled ? items.GetGroup(group)[row] : items[row];
+                if (cell is ViewCell viewCell && viewCell.View != null && TapRecognizers(viewCell.View).Any()) Tap(viewCell.View);
+                else if (list.IsGroupingEnabled) list.NotifyRowTapped(group, row, cell);
+                else list.NotifyRowTapped(row, cell);
                 return;
             }
 
@@ -430,11 +448,15 @@ namespace Calvovo.Host
             return (int)Math.Ceiling(lines * size * 1.2);
         }
 
-        /// <summary>The web view loads its source: the page starts (Navigating) and finishes (Navigated).</summary>
+        /// <summary>
+        /// The web view loads its source: the page starts (Navigating) and finishes (Navigated). As on
+        /// Android, HTML without a base address raises neither.
+        /// </summary>
         private void Load(WebView web)
         {
-            var url = web.Source is UrlWebViewSource u ? u.Url : web.Source is HtmlWebViewSource h ? h.BaseUrl ?? "about:blank" : null;
-            if (url == null) return;
+            var url = web.Source is UrlWebViewSource u ? u.Url : (web.Source as HtmlWebViewSource)?.BaseUrl;
+            if (web.Source is HtmlWebViewSource html) Console.WriteLine($"* web view {NameOf(web)} shows HTML ({html.Html?.Length ?? 0} characters)");
+            if (string.IsNullOrEmpty(url)) return;
             Console.WriteLine($"* web view {NameOf(web)} loads {url}");
             Device.BeginInvokeOnMainThread(() => Navigate(web, url));
         }
@@ -687,9 +709,10 @@ namespace Calvovo.Host
 
         private string NameOf(Element element)
         {
-            foreach (var page in Chain())
+            for (var page = element.Parent; page != null; page = page.Parent)
             {
-                var name = Names(page).Where(n => n.Item2 == element).Select(n => n.Item1).FirstOrDefault();
+                if (!(page is Page)) continue;
+                var name = Names((Page)page).Where(n => n.Item2 == element).Select(n => n.Item1).FirstOrDefault();
                 if (name != null) return name;
             }
 

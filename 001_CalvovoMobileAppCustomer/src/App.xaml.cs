@@ -25,6 +25,9 @@ using Plugin.VersionTracking;
 using Plugin.Media;
 using Plugin.VersionTracking.Abstractions;
 using Plugin.Media.Abstractions;
+using Xamarin.Forms.Xaml;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 
 namespace Calvovo.Mobile.App.Customer
 {

@@ -458,6 +458,9 @@ namespace Calvovo.Host
             if (web.Source is HtmlWebViewSource html) Console.WriteLine($"* web view {NameOf(web)} shows HTML ({html.Html?.Length ?? 0} characters)");
             if (string.IsNullOrEmpty(url)) return;
             Console.WriteLine($"* web view {NameOf(web)} loads {url}");
+            // The web view renderer sends these headers with the load (all requests', then this address's).
+            var headers = (web as ExtendedWebView)?.HeadersForUrls?.Where(h => h.Key == "HeadersForAllRequests" || h.Key == url).SelectMany(h => h.Value).ToList();
+            if (headers?.Count > 0) Console.WriteLine($"* web view {NameOf(web)} sends headers " + string.Join(", ", headers.Select(h => $"{h.Key}: {h.Value}")));
             Device.BeginInvokeOnMainThread(() => Navigate(web, url));
         }
 

@@ -650,7 +650,7 @@ namespace Calvovo.Host
 
             var tappable = TapRecognizers(element).Any() || Get(element, "Command") is ICommand || Descendants(element).OfType<View>().Any(v => Visible(v) && TapRecognizers(v).Any());
             if (Get(element, "Text") is string ownText)
-                return $"{element.GetType().Name} {Quote(ownText)}" + (Get(element, "IsSelected") is true ? " (selected)" : string.Empty) + (tappable ? " [tap]" : string.Empty);
+                return $"{element.GetType().Name} {Quote(ownText)}" + (Get(element, "IsSelected") is true ? " (selected)" : string.Empty) + (Get(element, "IsToggled") is bool on ? (on ? " on" : " off") : string.Empty) + (tappable ? " [tap]" : string.Empty);
             return tappable ? $"[tap] {Texts(element)}".TrimEnd() : null;
         }
 

@@ -45,7 +45,7 @@ namespace Calvovo.Host
     public class Phone
     {
         public const string Commands =
-            "tap NAME|TEXT | type NAME TEXT | pick NAME N | item NAME N | date NAME yyyy-mm-dd | scroll NAME | web NAME URL | back | answer BUTTON | " +
+            "tap NAME|TEXT | type NAME TEXT | pick NAME N | item NAME N [PART]|#GROUP | date NAME yyyy-mm-dd | scroll NAME | web NAME URL | back | answer BUTTON | " +
             "sensor on|off | network on|off | sleep | resume | wait SECONDS | screen | quit";
 
         private static readonly Rectangle ScreenBounds = new Rectangle(0, 0, 375, 667);
@@ -156,7 +156,7 @@ namespace Calvovo.Host
                     case "tap": Tap(FindTappable(command.Trim().Substring(parts[0].Length).Trim())); break;
                     case "type": TypeText(Find(name), rest ?? string.Empty); break;
                     case "pick": Pick(Find(name), Number(rest)); break;
-                    case "item": Item(Find(name), Number(rest)); break;
+                    case "item": Item(Find(name), rest); break;
                     case "date": SetDate(Find(name), DateTime.ParseExact(rest ?? string.Empty, "yyyy-MM-dd", CultureInfo.InvariantCulture)); break;
                     case "scroll": ScrollToEnd(Find(name)); break;
                     case "web": Navigate(Find(name) as WebView ?? throw new CommandException($"{name} is not a web view"), rest); break;
@@ -333,13 +333,14 @@ namespace Calvovo.Host
             Edit(picker, () => picker.Date = date);
         }
 
-        /// <summary>The finger scrolls a web view or scroll view to its end (what the renderers report).</summary>
+        /// <summary>The finger scrolls a web view or scroll view to its end (what the renderers report), or pulls a list down to refresh it.</summary>
         private void ScrollToEnd(VisualElement element)
         {
             switch (element)
             {
                 case ExtendedWebView web: web.OnScroll(0, web.ScrollPositionY + (int)Math.Max(web.Height, ScreenBounds.Height), true); break;
                 case ScrollView scroll: scroll.SetScrolledPosition(0, Math.Max(0, scroll.ContentSize.Height - scroll.Height)); break;
+                case ListView list when list.IsPullToRefreshEnabled: list.BeginRefresh(); break; // the finger pulls the list down
                 default: throw new CommandException($"{NameOf(element)} does not scroll");
             }
         }
@@ -352,8 +353,20 @@ namespace Calvovo.Host
             element.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
         }
 
-        private void Item(VisualElement element, int index)
+        /// <summary>"N": the Nth row (or child); "N PART": the view named PART in row N's cell; "#G": group G's header.</summary>
+        private void Item(VisualElement element, string what)
         {
+            var words = (what ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (element is ListView grouped && grouped.IsGroupingEnabled && words.Length > 0 && words[0].StartsWith("#"))
+            {
+                var groups = ((ITemplatedItemsView<Cell>)grouped).TemplatedItems;
+                var g = Number(words[0].Substring(1));
+                if (g < 0 || g >= groups.Count) throw new CommandException($"{NameOf(element)} has {groups.Count} groups");
+                Tap((groups.GetGroup(g).HeaderContent as ViewCell)?.View ?? throw new CommandException("that group header has no view"));
+                return;
+            }
+
+            var index = Number(words.FirstOrDefault());
             if (element is ListView list)
             {
                 var rows = Rows(list).ToList();
@@ -362,6 +375,14 @@ namespace Calvovo.Host
                 var (group, row, _) = rows[index];
                 var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
                 var cell = list.IsGroupingEnabled ? items.GetGroup(group)[row] : items[row];
+                if (words.Length > 1)
+                {
+                    var part = cell.FindByName<VisualElement>(words[1]);
+                    if (part == null || !Visible(part)) throw new CommandException($"row {index} shows no {words[1]}");
+                    Tap(part);
+                    return;
+                }
+
                 if (cell is ViewCell viewCell && viewCell.View != null && TapRecognizers(viewCell.View).Any()) Tap(viewCell.View);
                 else if (list.IsGroupingEnabled) list.NotifyRowTapped(group, row, cell);
                 else list.NotifyRowTapped(row, cell);
@@ -611,7 +632,7 @@ namespace Calvovo.Host
             if (!element.IsEnabled && !(element is Label)) value += " (disabled)";
             text.Append("  ").Append(name).Append(": ").AppendLine(value);
             if (element is ListView list)
-                foreach (var (_, _, row) in Rows(list).Take(30)) text.AppendLine("    - " + row);
+                foreach (var (group, index, row) in Rows(list, withHeaders: true).Take(30)) text.AppendLine((index < 0 ? $"    #{group} " : "    - ") + row);
             else if (element is Layout layout && (element is ItemsView || BindableLayout.GetItemsSource(layout) != null))
                 foreach (var child in layout.Children.OfType<View>().Where(Visible).Take(30)) text.AppendLine("    - " + Texts(child));
         }
@@ -655,7 +676,7 @@ namespace Calvovo.Host
         }
 
         /// <summary>The rows of a list: (group, row in group, text).</summary>
-        private static IEnumerable<(int, int, string)> Rows(ListView list)
+        private static IEnumerable<(int, int, string)> Rows(ListView list, bool withHeaders = false)
         {
             var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
             if (!list.IsGroupingEnabled)
@@ -667,6 +688,7 @@ namespace Calvovo.Host
             for (var g = 0; g < items.Count; g++)
             {
                 var group = items.GetGroup(g);
+                if (withHeaders && group.HeaderContent != null) yield return (g, -1, CellText(group.HeaderContent));
                 for (var i = 0; i < group.Count; i++) yield return (g, i, CellText(group[i]));
             }
         }

@@ -184,10 +184,10 @@ namespace Prism.Navigation
             return page;
         }
 
-        /// <summary>The page the user sees in place of <paramref name="page"/>: a NavigationPage's current page.</summary>
+        /// <summary>The page the user sees in place of <paramref name="page"/>: a NavigationPage's or TabbedPage's current page, in depth.</summary>
         private static Page Shown(Page page)
         {
-            while (page is NavigationPage navigationPage && navigationPage.CurrentPage != null) page = navigationPage.CurrentPage;
+            while (((page as NavigationPage)?.CurrentPage ?? (page as TabbedPage)?.CurrentPage) is Page inner) page = inner;
             return page;
         }
 

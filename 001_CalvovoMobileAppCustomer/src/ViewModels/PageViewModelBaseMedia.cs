@@ -129,7 +129,8 @@ internal class PageViewModelBaseMedia : PageViewModelBase
 
     public string PhotoCount => this.PhotoList.Count.ToString();
 
-    public bool IsCaptureSupported => Xamarin.Essentials.MediaPicker.IsCaptureSupported;
+    // Asked of the camera TakePhoto uses (Plugin.Media); Xamarin.Essentials can only answer on a device.
+    public bool IsCaptureSupported => this.media.IsCameraAvailable;
 
     public bool IsPhotoListFull
     {

@@ -349,11 +349,9 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         this.LabelRelationship = AppResources.AuthorizationForm_Label_Relationship_Spanish;
                         this.HeaderText = AppResources.AuthorizationFormPage_Header_Text_Spanish;
                         this.AcceptButtonText = AppResources.AuthorizationForm_Button_Accept_Spanish;
-                        // Bindings see the new list because the setter replaces the instance. The
-                        // explicit raise afterwards also covers the items added by AddRange.
-                        this.RelationshipPicker = new List<string>();
-                        this.RelationshipPicker.AddRange(this.spanishPicker);
-                        this.RaisePropertyChanged(nameof(this.RelationshipPicker));
+                        // Bindings see the new list because the setter replaces the instance; it is
+                        // filled before it is set, as a picker reads its items when the list arrives.
+                        this.RelationshipPicker = new List<string>(this.spanishPicker);
                         // The old value was null at this point. Setting it to empty here, before
                         // AcceptChanges in GetEAuthFormContentAsync, makes empty the clean
                         // baseline.

@@ -45,7 +45,7 @@ namespace Calvovo.Host
     public class Phone
     {
         public const string Commands =
-            "tap NAME|TEXT | type NAME TEXT | pick NAME N | item NAME N | date NAME yyyy-mm-dd | scroll NAME | web NAME URL | back | answer BUTTON | " +
+            "tap NAME|TEXT | type NAME TEXT | pick NAME N | item NAME N | date NAME yyyy-mm-dd | time NAME HH:mm | scroll NAME | web NAME URL | back | answer BUTTON | " +
             "sensor on|off | network on|off | sleep | resume | wait SECONDS | screen | quit";
 
         private static readonly Rectangle ScreenBounds = new Rectangle(0, 0, 375, 667);
@@ -158,6 +158,7 @@ namespace Calvovo.Host
                     case "pick": Pick(Find(name), Number(rest)); break;
                     case "item": Item(Find(name), Number(rest)); break;
                     case "date": SetDate(Find(name), DateTime.ParseExact(rest ?? string.Empty, "yyyy-MM-dd", CultureInfo.InvariantCulture)); break;
+                    case "time": SetTime(Find(name), TimeSpan.ParseExact(rest ?? string.Empty, @"hh\:mm", CultureInfo.InvariantCulture)); break;
                     case "scroll": ScrollToEnd(Find(name)); break;
                     case "web": Navigate(Find(name) as WebView ?? throw new CommandException($"{name} is not a web view"), rest); break;
                     case "back": note = Back(); break;
@@ -331,6 +332,12 @@ namespace Calvovo.Host
         {
             var picker = element as DatePicker ?? throw new CommandException($"{NameOf(element)} is not a date picker");
             Edit(picker, () => picker.Date = date);
+        }
+
+        private void SetTime(VisualElement element, TimeSpan time)
+        {
+            var picker = element as TimePicker ?? throw new CommandException($"{NameOf(element)} is not a time picker");
+            Edit(picker, () => picker.Time = time);
         }
 
         /// <summary>The finger scrolls a web view or scroll view to its end (what the renderers report).</summary>
@@ -610,7 +617,7 @@ namespace Calvovo.Host
             if (value == null) return;
             if (!element.IsEnabled && !(element is Label)) value += " (disabled)";
             text.Append("  ").Append(name).Append(": ").AppendLine(value);
-            if (element is ListView list)
+            if ((element as ListView ?? InnerList(element)) is ListView list)
                 foreach (var (_, _, row) in Rows(list).Take(30)) text.AppendLine("    - " + row);
             else if (element is Layout layout && (element is ItemsView || BindableLayout.GetItemsSource(layout) != null))
                 foreach (var child in layout.Children.OfType<View>().Where(Visible).Take(30)) text.AppendLine("    - " + Texts(child));
@@ -628,6 +635,7 @@ namespace Calvovo.Host
                 case Editor editor: return $"editor {Quote(editor.Text)} (placeholder {Quote(editor.Placeholder)})";
                 case Picker picker: return $"picker {Quote(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : null)} ({picker.Items.Count} items: {string.Join(" | ", picker.Items.Take(15))})";
                 case DatePicker date: return $"date {date.Date:yyyy-MM-dd}";
+                case TimePicker time: return $"time {time.Time:hh\\:mm}";
                 case Switch toggle: return $"switch {(toggle.IsToggled ? "on" : "off")}";
                 case CheckBox check: return $"checkbox {(check.IsChecked ? "on" : "off")}";
                 case ActivityIndicator busy: return busy.IsRunning ? "busy indicator" : null;
@@ -648,11 +656,17 @@ namespace Calvovo.Host
             if (element is Layout layout && (element is ItemsView || BindableLayout.GetItemsSource(layout) != null))
                 return $"items ({layout.Children.OfType<View>().Count(Visible)})";
 
+            if (InnerList(element) is ListView inner) return $"list ({Rows(inner).Count()} items)";
+
             var tappable = TapRecognizers(element).Any() || Get(element, "Command") is ICommand || Descendants(element).OfType<View>().Any(v => Visible(v) && TapRecognizers(v).Any());
             if (Get(element, "Text") is string ownText)
                 return $"{element.GetType().Name} {Quote(ownText)}" + (Get(element, "IsSelected") is true ? " (selected)" : string.Empty) + (tappable ? " [tap]" : string.Empty);
             return tappable ? $"[tap] {Texts(element)}".TrimEnd() : null;
         }
+
+        /// <summary>A custom control with its own ItemsSource that shows it in a list inside.</summary>
+        private static ListView InnerList(VisualElement element) =>
+            element is Layout && !(element is ItemsView) && Has(element, "ItemsSource") ? Descendants(element).OfType<ListView>().FirstOrDefault() : null;
 
         /// <summary>The rows of a list: (group, row in group, text).</summary>
         private static IEnumerable<(int, int, string)> Rows(ListView list)

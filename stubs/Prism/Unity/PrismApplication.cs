@@ -21,7 +21,8 @@ namespace Prism.Unity
         protected PrismApplication(IPlatformInitializer initializer = null)
         {
             Container = new PrismUnityContainer();
-            ViewModelLocationProvider.Factory = ResolveViewModel;
+            // The running application resolves: tests may start other apps in the same process.
+            ViewModelLocationProvider.Factory = (view, type) => (Current as PrismApplication ?? this).ResolveViewModel(view, type);
             U5.UnityContainerExtensions.RegisterType<INavigationService, PageNavigationService>(Container);
             U5.UnityContainerExtensions.RegisterType<IEventAggregator, EventAggregator>(Container, new U5.Lifetime.ContainerControlledLifetimeManager());
             U5.UnityContainerExtensions.RegisterType<IPageDialogService, PageDialogService>(Container, new U5.Lifetime.ContainerControlledLifetimeManager());

@@ -577,6 +577,7 @@ namespace Calvovo.Host
             var menus = chain.OfType<CustomTabbedPage>().SelectMany(t => new View[] { t.CustomTabMenu, t.CustomExtendedMenu }).Where(m => m != null && MenuShown(m));
             var shownText = chain.Skip(chain.Count - 1).Cast<Element>().Concat(menus)
                 .SelectMany(root => Descendants(root))
+                .SelectMany(e => e is ListView list ? new[] { e }.Concat(RowViews(list).SelectMany(v => new[] { v }.Concat(Descendants(v)))) : new[] { e })
                 .OfType<VisualElement>()
                 .FirstOrDefault(e => (e as Label)?.Text == nameOrText || (e as Label)?.FormattedText?.ToString() == nameOrText || (e as Button)?.Text == nameOrText);
             if (shownText == null || !Visible(shownText)) throw new CommandException($"no element named {nameOrText} and no text \"{nameOrText}\" on this screen");
@@ -669,6 +670,14 @@ namespace Calvovo.Host
                 var group = items.GetGroup(g);
                 for (var i = 0; i < group.Count; i++) yield return (g, i, CellText(group[i]));
             }
+        }
+
+        /// <summary>The views of a list's rows, which the finger can touch too.</summary>
+        private static IEnumerable<Element> RowViews(ListView list)
+        {
+            var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            var cells = list.IsGroupingEnabled ? Enumerable.Range(0, items.Count).SelectMany(g => items.GetGroup(g)) : items;
+            return cells.OfType<ViewCell>().Where(c => c.View != null).Select(c => (Element)c.View);
         }
 
         private static string CellText(Cell cell)

@@ -10,8 +10,8 @@ namespace Calvovo.Mobile.App.Customer.Constants
     {
         public static readonly Dictionary<string, string> Countries = new Dictionary<string, string>
         {
-            { "US", "United States" },
-            { "CA", "Canada" }
+            { "US", "UNITED STATES" },
+            { "CA", "CANADA" }
         };
 
         public static readonly Dictionary<string, string> JurisdictionsUS = new Dictionary<string, string>

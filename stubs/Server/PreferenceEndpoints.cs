@@ -1,4 +1,5 @@
 // Stands in for the insurer's backend API: texting, benefits-letter and W-2 delivery preferences.
+using System;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
@@ -67,51 +68,37 @@ namespace Calvovo.StubServer
                 }
             }));
 
-            app.MapPost("/MobileServices/v1/CorrespondencePreference/GetCorrespondencePreference", Http.Protected(store, async (context, user) =>
+            // Letters and W-2 forms: the same read and write, each on its own stored choice (8449 electronic, 8450 mail).
+            var correspondence = new (string Name, Func<UserRecord, string> Get, Action<UserRecord, string> Set)[]
             {
-                await Http.ReadBody(context);
-                lock (store.Sync)
+                ("CorrespondencePreference", u => u.Preferences.Correspondence, (u, tone) => u.Preferences.Correspondence = tone),
+                ("W2CorrespondencePreference", u => u.Preferences.W2, (u, tone) => u.Preferences.W2 = tone),
+            };
+            foreach (var (name, get, set) in correspondence)
+            {
+                app.MapPost($"/MobileServices/v1/CorrespondencePreference/Get{name}", Http.Protected(store, async (context, user) =>
                 {
-                    return Http.Text(user.Preferences.Correspondence);
-                }
-            }));
+                    await Http.ReadBody(context);
+                    lock (store.Sync)
+                    {
+                        return Http.Text(get(user));
+                    }
+                }));
 
-            app.MapPost("/MobileServices/v1/CorrespondencePreference/SetCorrespondencePreference", Http.Protected(store, async (context, user) =>
-            {
-                var tone = Http.Field(await Http.ReadJsonObject(context), "Tone");
-                if (tone != "8449" && tone != "8450")
+                app.MapPost($"/MobileServices/v1/CorrespondencePreference/Set{name}", Http.Protected(store, async (context, user) =>
                 {
-                    return Http.BadRequest("Tone must be 8449 or 8450");
-                }
-                lock (store.Sync)
-                {
-                    user.Preferences.Correspondence = tone;
-                    return Http.Ok();
-                }
-            }));
-
-            app.MapPost("/MobileServices/v1/CorrespondencePreference/GetW2CorrespondencePreference", Http.Protected(store, async (context, user) =>
-            {
-                await Http.ReadBody(context);
-                lock (store.Sync)
-                {
-                    return Http.Text(user.Preferences.W2);
-                }
-            }));
-
-            app.MapPost("/MobileServices/v1/CorrespondencePreference/SetW2CorrespondencePreference", Http.Protected(store, async (context, user) =>
-            {
-                var tone = Http.Field(await Http.ReadJsonObject(context), "Tone");
-                if (tone != "8449" && tone != "8450")
-                {
-                    return Http.BadRequest("Tone must be 8449 or 8450");
-                }
-                lock (store.Sync)
-                {
-                    user.Preferences.W2 = tone;
-                    return Http.Ok();
-                }
-            }));
+                    var tone = Http.Field(await Http.ReadJsonObject(context), "Tone");
+                    if (tone != "8449" && tone != "8450")
+                    {
+                        return Http.BadRequest("Tone must be 8449 or 8450");
+                    }
+                    lock (store.Sync)
+                    {
+                        set(user, tone);
+                        return Http.Ok();
+                    }
+                }));
+            }
         }
     }
 }

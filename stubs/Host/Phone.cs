@@ -17,6 +17,7 @@ using Calvovo.Mobile.IServices.Common.Views.Controls;
 using Plugin.Connectivity;
 using Plugin.Media;
 using Plugin.VersionTracking;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using AppType = Calvovo.Mobile.App.Customer.App;
@@ -48,6 +49,7 @@ namespace Calvovo.Host
             "tap NAME|TEXT | type NAME TEXT | pick NAME N | item NAME N [PART]|#GROUP | date NAME yyyy-mm-dd | time NAME HH:mm | scroll NAME | web NAME URL | back | answer BUTTON | " +
             "sensor on|off | network on|off | sleep | resume | wait SECONDS | screen | quit";
 
+        private const string Gallery = "gallery", DocumentPicker = "document picker";
         private static readonly Rectangle ScreenBounds = new Rectangle(0, 0, 375, 667);
         private static readonly FieldInfo ScopeNames = typeof(NameScope).GetField("_names", BindingFlags.Instance | BindingFlags.NonPublic);
 
@@ -108,6 +110,10 @@ namespace Calvovo.Host
             DependencyService.RegisterSingleton<IDeserializer>(new HostPropertyStore(Path.Combine(DataFolder, "properties.json")));
             ((VersionTrackingImplementation)CrossVersionTracking.Current).Folder = DataFolder;
             ((MediaImplementation)CrossMedia.Current).Folder = Path.Combine(DataFolder, "Pictures");
+            MediaPicker.IsCaptureSupported = CrossMedia.Current.IsCameraAvailable;
+            MediaPicker.Gallery = async title => (await PickFiles(Gallery, title, "Pictures"))?.FirstOrDefault();
+            FilePicker.Documents = title => PickFiles(DocumentPicker, title, "Documents");
+            Browser.Open = services.OpenUriAction;
             Microsoft.AppCenter.AppCenterLog.Logged += line => Log.Write(line);
 
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) => Open("alert", a.Title, a.Message,
@@ -412,10 +418,23 @@ namespace Calvovo.Host
         private void AnswerDialog(string answer)
         {
             var dialog = Dialogs.LastOrDefault() ?? throw new CommandException("no dialog is open");
-            var button = dialog.Buttons.FirstOrDefault(b => string.Equals(b, answer, StringComparison.OrdinalIgnoreCase));
-            if (button == null && dialog.Kind != "prompt") throw new CommandException($"the {dialog.Kind} has no button '{answer}'");
+            // The document picker takes several names, separated by commas.
+            var buttons = (dialog.Kind == DocumentPicker ? answer.Split(',') : new[] { answer })
+                .Select(a => dialog.Buttons.FirstOrDefault(b => string.Equals(b, a.Trim(), StringComparison.OrdinalIgnoreCase))).ToList();
+            if (buttons.Contains(null) && dialog.Kind != "prompt") throw new CommandException($"the {dialog.Kind} has no button '{answer}'");
             Dialogs.Remove(dialog);
-            dialog.Answer(button ?? answer);
+            dialog.Answer(buttons.Contains(null) ? answer : string.Join(",", buttons));
+        }
+
+        /// <summary>The phone's gallery or document picker: a dialog listing the files of a folder in the phone's data; Cancel gives null.</summary>
+        private Task<IEnumerable<FileResult>> PickFiles(string kind, string title, string folderName)
+        {
+            var folder = Path.Combine(DataFolder, folderName);
+            Directory.CreateDirectory(folder);
+            var picked = new TaskCompletionSource<IEnumerable<FileResult>>();
+            Open(kind, title, $"files in {folder}", Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n).Append("Cancel"),
+                answer => picked.SetResult(answer == "Cancel" ? null : answer.Split(',').Select(n => new FileResult(Path.Combine(folder, n))).ToList()));
+            return picked.Task;
         }
 
         private void Open(string kind, string title, string message, IEnumerable<string> buttons, Action<string> answer)

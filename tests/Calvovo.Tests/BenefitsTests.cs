@@ -63,6 +63,12 @@ namespace Calvovo.Tests
             lock (Store.Sync) Assert.Equal("jane.doe@example.com", Store.Sessions[headers["X-Auth-Token"]].User.Email);
             Assert.Equal(Configuration["UrlPortalTokenLogin"], (Phone.TopPage.FindByName<WebView>("webView").Source as UrlWebViewSource)?.Url);
 
+            // The COVID-19 FAQ link opens in the phone's browser; the web view stays.
+            const string faq = "https://www.insurer.example/covid-19/faqs#I-Coverage_FAQs_CFF9B87D295B";
+            Phone.Do("web webView " + faq);
+            Assert.Equal(faq, Phone.OpenedUris.Last().OriginalString);
+            Assert.IsType<NewEBSPage>(Phone.TopPage);
+
             var requests = fixture.Requests.Count;
             Phone.Do("web webView https://portal.example/CLMSTTS/Home");
 

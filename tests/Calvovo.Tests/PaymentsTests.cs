@@ -234,17 +234,30 @@ namespace Calvovo.Tests
         });
 
         [Fact]
-        public void J31ThePhotoLibraryPickerThrowsOffTheDevice()
+        public void J31DocumentsPickedTogetherAreUploadedAndACancelledPickerAddsNothing() => KeepingTheClaim(() =>
         {
+            var documents = Directory.CreateDirectory(Path.Combine(fixture.DataFolder, "Documents")).FullName;
+            File.WriteAllBytes(Path.Combine(documents, "letter.pdf"), System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n"));
+            File.WriteAllText(Path.Combine(documents, "note.txt"), "Rest the knee for two weeks.");
             ToClaimDetail();
             Do("tap uploadDocumentButton");
-            var errors = Phone.Errors.Count;
+            var upload = Assert.IsType<UploadDocumentPageViewModel>(Phone.TopPage.BindingContext);
 
-            Phone.Do("tap dropShadowGallery");
+            Do("tap dropShadowDocument");
+            Assert.Equal("Select the Files to Upload", Phone.Dialogs.Last().Title);
+            Do("answer Cancel");
+            Assert.Equal("0", upload.PhotoCount);
+            Do("tap dropShadowDocument");
+            Do("answer letter.pdf, note.txt");
+            Assert.Equal("2", upload.PhotoCount);
 
-            Assert.Contains(Phone.Errors.Skip(errors), e => e.GetType().Name == "NotImplementedInReferenceAssemblyException");
-            Assert.IsType<UploadDocumentPage>(Phone.TopPage);
-        }
+            Do("pick categoryPicker 0");
+            Do("type editorNotes Picked documents");
+            Do("tap uploadButton");
+            Do("answer OK");
+            var uploaded = ServerClaim()["Correspondence"]["FromYou"]["UploadedDocuments"].Where(d => (string)d["Notes"] == "Picked documents").ToList();
+            Assert.Equal(new[] { "application/pdf", "text/plain" }, uploaded.Select(d => (string)d["ContentType"]).OrderBy(t => t));
+        });
 
         [Fact]
         public void J32TheSpanishFormIsCheckedAndAcceptedAndLeavesTheList() => KeepingTheClaim(() =>

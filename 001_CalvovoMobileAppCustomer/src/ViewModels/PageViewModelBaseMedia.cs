@@ -129,8 +129,7 @@ internal class PageViewModelBaseMedia : PageViewModelBase
 
     public string PhotoCount => this.PhotoList.Count.ToString();
 
-    // Asked of the camera TakePhoto uses (Plugin.Media); Xamarin.Essentials can only answer on a device.
-    public bool IsCaptureSupported => this.media.IsCameraAvailable;
+    public bool IsCaptureSupported => Xamarin.Essentials.MediaPicker.IsCaptureSupported;
 
     public bool IsPhotoListFull
     {

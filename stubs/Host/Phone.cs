@@ -47,7 +47,7 @@ namespace Calvovo.Host
     {
         public const string Commands =
             "tap NAME|TEXT | type NAME TEXT | pick NAME N | item NAME N [PART]|#GROUP | date NAME yyyy-mm-dd | time NAME HH:mm | scroll NAME | web NAME URL | back | answer BUTTON | " +
-            "sensor on|off | network on|off | sleep | resume | wait SECONDS | screen | quit";
+            "sensor on|off | network on|off | sleep | resume | wait SECONDS | screen | launch | quit";
 
         private const string Gallery = "gallery", DocumentPicker = "document picker";
         private static readonly Rectangle ScreenBounds = new Rectangle(0, 0, 375, 667);
@@ -56,7 +56,7 @@ namespace Calvovo.Host
         private readonly ConditionalWeakTable<Element, object> tracked = new ConditionalWeakTable<Element, object>();
         private List<Page> shown = new List<Page>();
         private HostPlatformServices services;
-        private bool syncing, syncAgain, asleep;
+        private bool syncing, syncAgain, asleep, closed;
 
         private Phone(string dataFolder)
         {
@@ -127,6 +127,15 @@ namespace Calvovo.Host
             Initializer.DeviceCapability.PromptOpened += (reason, answer) => Open("fingerprint", "Fingerprint", reason,
                 new[] { HostDeviceCapabilityService.Touch, HostDeviceCapabilityService.Fail, HostDeviceCapabilityService.Cancel }, answer);
 
+            Launch();
+            SynchronizationContext.SetSynchronizationContext(previous);
+        }
+
+        /// <summary>The user opens the app: MainActivity starts anew on the same phone data.</summary>
+        private void Launch()
+        {
+            closed = asleep = false;
+            shown = new List<Page>();
             // MainActivity: Forms.Init, LoadApplication(new App(new AndroidInitializer())), then the version is tracked.
             App = new AppType(Initializer);
             CrossVersionTracking.Current.Track();
@@ -143,7 +152,6 @@ namespace Calvovo.Host
             Sync();
             App.SendStart();
             Settle();
-            SynchronizationContext.SetSynchronizationContext(previous);
         }
 
         /// <summary>Runs one command and returns the screen after it.</summary>
@@ -155,10 +163,12 @@ namespace Calvovo.Host
             var name = parts.Length > 1 ? parts[1] : null;
             var rest = parts.Length > 2 ? parts[2] : null;
             var note = string.Empty;
+            if (closed != (verb == "launch")) return closed ? "* the app is closed: launch opens it" : "? the app is open";
             try
             {
                 switch (verb)
                 {
+                    case "launch": Launch(); break;
                     case "tap": Tap(FindTappable(command.Trim().Substring(parts[0].Length).Trim())); break;
                     case "type": TypeText(Find(name), rest ?? string.Empty); break;
                     case "pick": Pick(Find(name), Number(rest)); break;
@@ -267,6 +277,7 @@ namespace Calvovo.Host
             using var entered = Enter();
             var chain = Chain();
             var top = chain.LastOrDefault();
+            if (closed) return "== (the app is closed) ==";
             if (top == null) return "== (no page) ==";
 
             var text = new StringBuilder();
@@ -412,7 +423,12 @@ namespace Calvovo.Host
         {
             var modals = App.MainPage.Navigation.ModalStack;
             var root = modals.Count > 0 ? modals[modals.Count - 1] : App.MainPage;
-            return root.SendBackButtonPressed() ? string.Empty : "* back on the first page: the phone leaves the app";
+            if (root.SendBackButtonPressed()) return string.Empty;
+            // The back key that the app does not handle finishes MainActivity: the app sleeps and is closed.
+            Sleep();
+            closed = true;
+            Dialogs.Clear();
+            return "* the app did not handle back: the activity finishes and the app is closed";
         }
 
         private void AnswerDialog(string answer)

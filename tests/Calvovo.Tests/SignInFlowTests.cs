@@ -247,12 +247,18 @@ namespace Calvovo.Tests
                 Assert.Contains("titleLabel: label \"App Unavailable\"", screen);
                 Assert.False(Phone.TopPage.FindByName<View>("actionButton").IsVisible);
                 Assert.False(((OutagePageViewModel)Phone.TopPage.BindingContext).CanNavigate(null));
+
+                // Back does not leave the page: it closes the app, and the app opens on it again.
+                Assert.Contains("the app is closed", Phone.Do("back"));
+                Phone.Do("launch");
+                Assert.IsType<OutagePage>(Phone.TopPage);
             }
             finally
             {
                 ClearRemoteChanges();
-                // The page refuses to be left while blocked; Android back closes it and leaves the app.
-                if (Phone.TopPage is OutagePage) Phone.Do("back");
+                // The page refuses to be left even once the outage is over: the user closes the app and opens it again.
+                Phone.Do("back");
+                Phone.Do("launch");
             }
 
             Assert.IsType<LoginPage>(Phone.TopPage);
@@ -271,6 +277,10 @@ namespace Calvovo.Tests
 
                 Phone.Do("tap actionButton");
                 Assert.Equal("https://store.example/apps/calvovo", Phone.OpenedUris.Last().ToString());
+
+                Assert.Contains("the app is closed", Phone.Do("back"));
+                Phone.Do("launch");
+                Assert.IsType<ForceUpdatePage>(Phone.TopPage);
             }
             finally
             {

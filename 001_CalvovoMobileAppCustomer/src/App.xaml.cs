@@ -429,7 +429,7 @@ namespace Calvovo.Mobile.App.Customer
         /// </summary>
         private IEnvironmentConfiguration InitEnvironmentConfigurationService(ISimpleStorage simpleStorage, bool isAndroid)
         {
-            return new EnvironmentConfiguration(Environments.Customer, ConfigurationBuilder.Build(isAndroid));
+            return new EnvironmentConfiguration(Environments.Development, ConfigurationBuilder.Build(isAndroid));
         }
 
         public static class ConfigurationKeys

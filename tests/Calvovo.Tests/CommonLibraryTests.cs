@@ -133,7 +133,7 @@ namespace Calvovo.Tests
 
         private static RemoteConfigService NewRemoteConfigService(FakeHttpService http, FakeSimpleStorage storage, string cacheExpireSeconds)
         {
-            var configuration = new EnvironmentConfiguration(Environments.Customer, new Dictionary<string, Dictionary<Environments, string>>
+            var configuration = new EnvironmentConfiguration(Environments.Development, new Dictionary<string, Dictionary<Environments, string>>
             {
                 { "CacheExpireSeconds", new Dictionary<Environments, string> { { Environments.Development, cacheExpireSeconds } } },
                 { "UrlRemoteConfig", new Dictionary<Environments, string> { { Environments.Development, "http://localhost:5001/MobileServices/v1/Utility/RemoteConfig" } } }

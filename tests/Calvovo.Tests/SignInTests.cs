@@ -83,6 +83,9 @@ namespace Calvovo.Tests
         {
             fixture.ToLoginPage();
             Save("AskedToEnableTouchLogin", "True");
+            Phone.Do("tap logoImage");
+            Assert.Single(Phone.Dialogs.Last().Buttons, "DEVELOPMENT");
+            Phone.Do("answer Close");
 
             var screen = TypeAndLogIn("jane.doe@example.com", "Spring2024!");
 

@@ -12,8 +12,6 @@ namespace Calvovo.Mobile.IServices.Common.Models
         AcceptanceTest,
         ProductionMaintenance,
         ProductionUAT,
-		Production,
-		// The app starts in Customer, the local environment (UrlBase http://localhost:5001/).
-		Customer = Development
+		Production
 	}
 }

@@ -168,8 +168,10 @@ namespace Calvovo.Tests
             Phone.Do("tap homeButton");
             Phone.Do("tap searchButton");
             var screen = Phone.Do("type searchBoxEntry message history");
+            var requests = fixture.Requests.Count;
             screen = Phone.Do("item resultList 0");
             var picker = Assert.IsType<ClaimContextPageViewModel>(Phone.TopPage.BindingContext);
+            Assert.Contains(fixture.Requests.Skip(requests), r => r.EndsWith("/ClaimList"));
             Assert.False(picker.SubmitCommand.CanExecute());
             Phone.Do("pick pickerBenefit " + picker.ClaimContextListDescriptions.IndexOf("My knee (C200002)"));
             Phone.Do("tap continueButton");

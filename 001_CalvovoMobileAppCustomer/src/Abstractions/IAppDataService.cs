@@ -27,8 +27,7 @@ namespace Calvovo.Mobile.App.Customer.Abstractions
 
         Task<HttpResponse<ClaimDetailResponse>> GetClaimDetail(ClaimContext claimContext, string userPerspective = "CALVOVO_CUSTOMER_EE");
 
-        /// <summary>Callers that say nothing get the cached list (the claim picker decides on it as it opens); a server read is asked for with true.</summary>
-        Task<HttpResponse<ClaimListResponse>> GetClaimList(bool refreshFromServer = false, string userPerspective = "CALVOVO_CUSTOMER_EE");
+        Task<HttpResponse<ClaimListResponse>> GetClaimList(bool refreshFromServer = true, string userPerspective = "CALVOVO_CUSTOMER_EE");
 
         Task<HttpResponse<byte[]>> GetDocument(ViewDocumentRequest viewDocumentRequest);
 

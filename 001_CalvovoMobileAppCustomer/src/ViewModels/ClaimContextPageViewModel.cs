@@ -47,6 +47,9 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
         private List<ClaimContext> claimContextList;
 
+        // The list loads while the page is pushed; OnNavigatedTo waits for it before it decides.
+        private Task claimContextListLoad = Task.CompletedTask;
+
         private string contextId;
 
         private ClaimContext selectedClaimContext;
@@ -167,6 +170,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         public override async void OnNavigatedTo(NavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
+            await this.claimContextListLoad;
 
             // With exactly one matching claim there is nothing to choose, so it is selected and
             // submitted straight away.
@@ -179,7 +183,9 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             IsBusy = false;
         }
 
-        public override async void OnNavigatingTo(NavigationParameters parameters)
+        public override void OnNavigatingTo(NavigationParameters parameters) => this.claimContextListLoad = this.LoadClaimContextListAsync(parameters);
+
+        private async Task LoadClaimContextListAsync(NavigationParameters parameters)
         {
             IsBusy = true;
 

@@ -77,7 +77,8 @@ namespace Calvovo.Tests
             Assert.IsType<MyPaymentsPage>(Phone.TopPage);
             Assert.Contains("mostRecentPaymentLabel: label \"$1,250.00\"", screen);
             Assert.Contains("mostRecentBenefitNameLabel: label \"My knee\"", screen);
-            Assert.Contains("- Short Term Disability (C900001) | $980.00", screen);
+            Assert.Contains("- Short Term Disability (C900001) | $980.00 | Posted " + DateTime.Today.AddDays(-380).ToString("MMM d, yyyy"), screen);
+            Assert.Contains("mostRecentPostedDateLabel: label \"" + DateTime.Today.AddDays(-3).ToString("MMM d, yyyy") + "\"", screen);
             Assert.DoesNotContain("(C200002) | $1,250.00", screen);
             Assert.Contains("directDepositButton: button \"Switch to Direct Deposit\"", screen);
 

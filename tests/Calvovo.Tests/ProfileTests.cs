@@ -224,7 +224,7 @@ namespace Calvovo.Tests
         {
             fixture.LogIn("paula.prompt@example.com");
             Assert.IsType<CommunicationPreferencesInterrupterPage>(Phone.TopPage);
-            Phone.Do("tap saveButton");
+            Assert.Contains("textMessagePreferenceErrorLabel: label \"Please choose a text message preference.\"", Phone.Do("tap saveButton"));
             Assert.Equal("Missing or Invalid Information", Phone.Dialogs.Single().Title);
             Phone.Do("answer OK");
             Phone.Do("tap textMessageYesButton");

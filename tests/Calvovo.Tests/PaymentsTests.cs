@@ -258,12 +258,12 @@ namespace Calvovo.Tests
             Do("scroll webView");
 
             Do("type insuredNameInput");
-            var screen = Do("type ssnInput 12345678");
-            Assert.Contains("error \"Por favor, escriba el nombre del asegurado.\"", screen);
-            Do("tap acceptButton");
+            var screen = Do("tap acceptButton");
             Assert.Equal("Información incompleta", Phone.Dialogs.Last().Title);
-            Assert.Contains("error \"Por favor, escriba un número de Seguro Social válido.\"", Phone.Screen());
+            Assert.Contains("error \"Por favor, escriba el nombre del asegurado.\"", screen);
+            Assert.DoesNotContain("Seguro Social válido", screen);
             Do("answer Aceptar");
+            Assert.Contains("error \"Por favor, escriba un número de Seguro Social válido.\"", Do("type ssnInput 12345678"));
 
             Do("type insuredNameInput Juana Doe");
             Do("type ssnInput 123-45-6789");

@@ -131,7 +131,7 @@ namespace Calvovo.StubServer
                 {
                     return Http.BadRequest("invalid routing number");
                 }
-                if (!Regex.IsMatch(account, "^[0-9]{1,20}$") || (type != "C" && type != "S") || string.IsNullOrWhiteSpace(bank) || bank.Length > 60)
+                if (string.IsNullOrWhiteSpace(account) || account.Length > 20 || (type != "C" && type != "S") || string.IsNullOrWhiteSpace(bank) || bank.Length > 60)
                 {
                     return Http.BadRequest("invalid account");
                 }

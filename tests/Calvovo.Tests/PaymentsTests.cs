@@ -119,7 +119,7 @@ namespace Calvovo.Tests
 
             Do("type bankName First Bank");
             Do("type routingNumber 011000015");
-            Do("type accountNumber 12345678");
+            Do("type accountNumber AB12345678");
             Do("pick accountTypePicker 1");
             Do("tap submitButton");
             Assert.Contains("Routing number: 011000015", Phone.Dialogs.Last().Message);

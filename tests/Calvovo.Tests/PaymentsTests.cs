@@ -77,7 +77,8 @@ namespace Calvovo.Tests
             Assert.IsType<MyPaymentsPage>(Phone.TopPage);
             Assert.Contains("mostRecentPaymentLabel: label \"$1,250.00\"", screen);
             Assert.Contains("mostRecentBenefitNameLabel: label \"My knee\"", screen);
-            Assert.Contains("- Short Term Disability (C900001) | $980.00", screen);
+            Assert.Contains("- Short Term Disability (C900001) | $980.00 | Posted " + DateTime.Today.AddDays(-380).ToString("MMM d, yyyy"), screen);
+            Assert.Contains("mostRecentPostedDateLabel: label \"" + DateTime.Today.AddDays(-3).ToString("MMM d, yyyy") + "\"", screen);
             Assert.DoesNotContain("(C200002) | $1,250.00", screen);
             Assert.Contains("directDepositButton: button \"Switch to Direct Deposit\"", screen);
 
@@ -118,7 +119,7 @@ namespace Calvovo.Tests
 
             Do("type bankName First Bank");
             Do("type routingNumber 011000015");
-            Do("type accountNumber 12345678");
+            Do("type accountNumber AB12345678");
             Do("pick accountTypePicker 1");
             Do("tap submitButton");
             Assert.Contains("Routing number: 011000015", Phone.Dialogs.Last().Message);
@@ -270,12 +271,12 @@ namespace Calvovo.Tests
             Do("scroll webView");
 
             Do("type insuredNameInput");
-            var screen = Do("type ssnInput 12345678");
-            Assert.Contains("error \"Por favor, escriba el nombre del asegurado.\"", screen);
-            Do("tap acceptButton");
+            var screen = Do("tap acceptButton");
             Assert.Equal("Información incompleta", Phone.Dialogs.Last().Title);
-            Assert.Contains("error \"Por favor, escriba un número de Seguro Social válido.\"", Phone.Screen());
+            Assert.Contains("error \"Por favor, escriba el nombre del asegurado.\"", screen);
+            Assert.DoesNotContain("Seguro Social válido", screen);
             Do("answer Aceptar");
+            Assert.Contains("error \"Por favor, escriba un número de Seguro Social válido.\"", Do("type ssnInput 12345678"));
 
             Do("type insuredNameInput Juana Doe");
             Do("type ssnInput 123-45-6789");

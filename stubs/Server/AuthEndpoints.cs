@@ -16,11 +16,11 @@ namespace Calvovo.StubServer
 
         public static void Map(WebApplication app, Store store)
         {
-            // OAuth2 password grant (form, JSON or query fields). 400 + ErrorCode 52e = bad credentials, 533 = locked.
+            // OAuth2 password grant (form fields). 400 + ErrorCode 52e = bad credentials, 533 = locked.
             app.MapPost("/v2/auth/oauth/v2/token", async (HttpContext context) =>
             {
                 var values = await Http.ReadParameters(context);
-                var username = Http.First(values, "username", "user", "userid", "mail");
+                var username = Http.First(values, "username");
                 var password = Http.First(values, "password");
                 if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(password))
                 {
@@ -52,17 +52,14 @@ namespace Calvovo.StubServer
                     return Http.Json(new JObject
                     {
                         ["access_token"] = session.AccessToken,
-                        ["token_type"] = "Bearer",
                         ["expires_in"] = (int)Store.TokenLifetime.TotalSeconds,
-                        ["refresh_token"] = session.RefreshToken,
-                        ["scope"] = "openid",
-                        ["UserID"] = user.UserId
+                        ["refresh_token"] = session.RefreshToken
                     });
                 }
             });
 
-            // RFC 7009 style: the token in the query (or form); access or refresh token.
-            app.MapMethods("/v2/auth/oauth/v2/token/revoke", new[] { "POST", "GET", "DELETE" }, async (HttpContext context) =>
+            // RFC 7009 style: the token in the query; access or refresh token.
+            app.MapPost("/v2/auth/oauth/v2/token/revoke", async (HttpContext context) =>
             {
                 var values = await Http.ReadParameters(context);
                 var token = Http.First(values, "token");
@@ -84,7 +81,7 @@ namespace Calvovo.StubServer
                 }
             }));
 
-            app.MapMethods("/directory/v1/user", new[] { "PATCH", "PUT", "POST" }, Http.Protected(store, async (context, user) =>
+            app.MapPatch("/directory/v1/user", Http.Protected(store, async (context, user) =>
             {
                 var changes = ReadUpdate(Http.ParseJson(await Http.ReadBody(context)));
                 if (changes == null || changes.Count == 0)
@@ -171,7 +168,7 @@ namespace Calvovo.StubServer
             app.MapPost("/directory/v1/user/verifysecurityanswer", Http.Protected(store, async (context, user) =>
             {
                 var values = await Http.ReadParameters(context);
-                var answer = Http.First(values, "answer", "securityAnswer", "uniqueanswer", string.Empty);
+                var answer = Http.First(values, "answer");
                 lock (store.Sync)
                 {
                     if (string.IsNullOrWhiteSpace(answer) || user.SecurityAnswer == null ||
@@ -188,8 +185,8 @@ namespace Calvovo.StubServer
             app.MapPost("/directory/v2/lostuser/resetpassword", async (HttpContext context) =>
             {
                 var values = await Http.ReadParameters(context);
-                var userId = Http.First(values, "userId", "username", "mail", "email");
-                var last4 = Http.First(values, "last4SSN", "last4Ssn", "ssn", "last4");
+                var userId = Http.First(values, "userId");
+                var last4 = Http.First(values, "last4Ssn");
                 lock (store.Sync)
                 {
                     var user = store.FindUser(userId);
@@ -215,7 +212,7 @@ namespace Calvovo.StubServer
                 }
             }));
 
-            app.MapMethods("/MobileServices/v1/Utility/RemoteConfig", new[] { "GET", "POST" }, () =>
+            app.MapGet("/MobileServices/v1/Utility/RemoteConfig", () =>
             {
                 lock (store.Sync)
                 {
@@ -230,12 +227,11 @@ namespace Calvovo.StubServer
             {
                 ["error"] = error,
                 ["error_description"] = description,
-                ["ErrorCode"] = code,
-                ["error_code"] = code
+                ["ErrorCode"] = code
             }, 400);
         }
 
-        /// <summary>The User read: the property names and the directory attribute names.</summary>
+        /// <summary>The User read.</summary>
         private static JObject UserJson(UserRecord user)
         {
             return new JObject
@@ -244,9 +240,7 @@ namespace Calvovo.StubServer
                 ["FirstName"] = user.FirstName,
                 ["LastName"] = user.LastName,
                 ["Email"] = user.Email,
-                ["mail"] = user.Email,
                 ["SecurityQuestion"] = user.SecurityQuestion,
-                ["uniquequestion"] = user.SecurityQuestion,
                 ["MustActivateAccount"] = user.MustActivateAccount,
                 ["MustChangePassword"] = user.MustChangePassword,
                 ["MobileEulaVersionSigned"] = user.MobileEulaVersionSigned,
@@ -256,8 +250,8 @@ namespace Calvovo.StubServer
             };
         }
 
-        /// <summary>A JSON Patch array ([{"op":"replace","path":"/mail","value":…}]) or a flat object; attribute
-        /// names lower-cased, leading '/' dropped.</summary>
+        /// <summary>A JSON Patch array ([{"op":"replace","path":"/mail","value":…}]); attribute names lower-cased,
+        /// leading '/' dropped.</summary>
         private static Dictionary<string, string> ReadUpdate(JToken body)
         {
             var changes = new Dictionary<string, string>();
@@ -270,13 +264,6 @@ namespace Calvovo.StubServer
                     {
                         changes[path] = Http.Field(operation, "value");
                     }
-                }
-            }
-            else if (body is JObject flat)
-            {
-                foreach (var property in flat.Properties())
-                {
-                    changes[property.Name.ToLowerInvariant()] = property.Value.Type == JTokenType.Null ? null : property.Value.ToString();
                 }
             }
             else

@@ -87,8 +87,7 @@ namespace Calvovo.StubServer
             return context.Request.HasFormContentType ? await context.Request.ReadFormAsync() : FormCollection.Empty;
         }
 
-        /// <summary>Query, form and JSON-object fields in one case-insensitive map, for the calls whose body shape
-        /// the client leaves open; a body that is neither form nor JSON object is kept under "".</summary>
+        /// <summary>Query, form and JSON-object fields in one case-insensitive map.</summary>
         public static async Task<Dictionary<string, string>> ReadParameters(HttpContext context)
         {
             var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -104,22 +103,12 @@ namespace Calvovo.StubServer
                 }
                 return values;
             }
-            var text = await ReadBody(context);
-            var json = ParseJson(text);
-            if (json is JObject obj)
+            if (ParseJson(await ReadBody(context)) is JObject obj)
             {
                 foreach (var property in obj.Properties())
                 {
                     values[property.Name] = property.Value.Type == JTokenType.Null ? null : property.Value.ToString();
                 }
-            }
-            else if (json is JValue value && value.Type == JTokenType.String)
-            {
-                values[string.Empty] = (string)value;
-            }
-            else if (json == null && !string.IsNullOrWhiteSpace(text))
-            {
-                values[string.Empty] = text.Trim();
             }
             return values;
         }

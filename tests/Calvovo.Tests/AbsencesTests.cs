@@ -5,7 +5,6 @@ using Calvovo.Host;
 using Calvovo.Mobile.App.Customer.ViewModels;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.StubServer;
-using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
@@ -14,18 +13,13 @@ namespace Calvovo.Tests
 {
     /// <summary>Absences on the host's phone: J22 hub, J23 report, J24 history, J25 available time, J26 ADA request.</summary>
     [Collection("App")]
-    public class AbsencesTests
+    public class AbsencesTests : PhoneTests
     {
         private const string Jane = "jane.doe@example.com";
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
 
-        public AbsencesTests(PhoneFixture fixture)
+        public AbsencesTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
         }
-
-        private Store Store => fixture.Server.Services.GetRequiredService<Store>();
 
         private static string Day(DateTime day) => day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 

@@ -6,7 +6,6 @@ using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Views.Controls;
 using Calvovo.StubServer;
-using Microsoft.Extensions.DependencyInjection;
 using Prism.Navigation;
 using Xamarin.Forms;
 using Xunit;
@@ -15,16 +14,12 @@ namespace Calvovo.Tests
 {
     /// <summary>J16 new claim / resume in the portal, J17 benefit detail, J18 call, J19 rename, J20 recent activity, J21 claim form completion.</summary>
     [Collection("App")]
-    public class BenefitsTests
+    public class BenefitsTests : PhoneTests
     {
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
-        private Store Store => fixture.Server.Services.GetRequiredService<Store>();
         private IEnvironmentConfiguration Configuration => fixture.Resolve<IEnvironmentConfiguration>();
 
-        public BenefitsTests(PhoneFixture fixture)
+        public BenefitsTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
         }
 
         private string OpenBenefits()

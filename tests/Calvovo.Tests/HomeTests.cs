@@ -10,7 +10,6 @@ using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Models;
 using Calvovo.StubServer;
-using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Prism.Events;
@@ -20,18 +19,13 @@ namespace Calvovo.Tests
 {
     /// <summary>J9 home, J11 search, J12 quick links, J13 claim choice, J14 benefits list, J15 remove a saved application.</summary>
     [Collection("App")]
-    public class HomeTests
+    public class HomeTests : PhoneTests
     {
         /// <summary>A seed user with three saved-for-later applications and nothing else; only these tests use it.</summary>
         private const string SavedOnly = "saved.only@example.com";
 
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
-        private Store Store => fixture.Server.Services.GetRequiredService<Store>();
-
-        public HomeTests(PhoneFixture fixture)
+        public HomeTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
         }
 
         [Theory]

@@ -13,25 +13,12 @@ namespace Calvovo.Tests
 {
     /// <summary>J27-J32: payments, payment report, direct deposit, letters and documents, uploads, authorization forms.</summary>
     [Collection("App")]
-    public class PaymentsTests
+    public class PaymentsTests : PhoneTests
     {
         private const string Claim = "C200002";
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
 
-        public PaymentsTests(PhoneFixture fixture)
+        public PaymentsTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
-        }
-
-        private Store Store => fixture.Server.Services.GetRequiredService<Store>();
-
-        /// <summary>A command that the phone carries out (no "?" or "!" note); returns the screen.</summary>
-        private string Do(string command)
-        {
-            var screen = Phone.Do(command);
-            Assert.False(screen.StartsWith("?") || screen.StartsWith("!"), $"{command}:\n{screen}");
-            return screen;
         }
 
         private JObject ServerClaim()

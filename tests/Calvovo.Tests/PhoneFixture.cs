@@ -6,6 +6,7 @@ using Calvovo.Host;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.StubServer;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Prism.Navigation;
 using Unity;
 using Xamarin.Forms;
@@ -19,6 +20,29 @@ namespace Calvovo.Tests
     [CollectionDefinition("App")]
     public class AppCollection : ICollectionFixture<PhoneFixture>
     {
+    }
+
+    /// <summary>What the test classes share: the fixture, its phone, the server's state, and a command that must go through.</summary>
+    public abstract class PhoneTests
+    {
+        protected readonly PhoneFixture fixture;
+
+        protected PhoneTests(PhoneFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        protected Phone Phone => fixture.Phone;
+
+        protected Store Store => fixture.Server.Services.GetRequiredService<Store>();
+
+        /// <summary>A command that the phone carries out (no "?" or "!" note); returns the screen.</summary>
+        protected string Do(string command)
+        {
+            var screen = Phone.Do(command);
+            Assert.False(screen.StartsWith("?") || screen.StartsWith("!"), $"{command}:\n{screen}");
+            return screen;
+        }
     }
 
     /// <summary>

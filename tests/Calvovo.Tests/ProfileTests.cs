@@ -3,22 +3,16 @@ using Calvovo.Host;
 using Calvovo.Mobile.App.Customer.ViewModels;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.StubServer;
-using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Calvovo.Tests
 {
     /// <summary>J42 contact, J43 profile and sign out, J44-J46 account changes, J47 communication preferences, J48 preference prompts.</summary>
     [Collection("App")]
-    public class ProfileTests
+    public class ProfileTests : PhoneTests
     {
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
-        private Store Store => fixture.Server.Services.GetRequiredService<Store>();
-
-        public ProfileTests(PhoneFixture fixture)
+        public ProfileTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
         }
 
         private UserRecord User(string email)

@@ -19,17 +19,12 @@ namespace Calvovo.Tests
     /// J8 legal pages, J52 outage page, J53 force update, J54 analytics.
     /// </summary>
     [Collection("App")]
-    public class SignInFlowTests
+    public class SignInFlowTests : PhoneTests
     {
         private const string RegisterUrl = "https://dev2-services.company.example/SelfReg/";
 
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
-        private Store Store => fixture.Server.Services.GetRequiredService<Store>();
-
-        public SignInFlowTests(PhoneFixture fixture)
+        public SignInFlowTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
         }
 
         [Theory]

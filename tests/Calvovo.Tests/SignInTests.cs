@@ -5,24 +5,17 @@ using Calvovo.Mobile.App.Customer.Abstractions;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.StubServer;
-using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Calvovo.Tests
 {
     /// <summary>Sign-in jobs on the host's phone: J1 welcome tour, J2 login, J3 fingerprint login, J4 turning it on/off, J5 forgot password, J10 tabs and logout.</summary>
     [Collection("App")]
-    public class SignInTests
+    public class SignInTests : PhoneTests
     {
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
-
-        public SignInTests(PhoneFixture fixture)
+        public SignInTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
         }
-
-        private Store Store => fixture.Server.Services.GetRequiredService<Store>();
 
         private string Stored(string key) => fixture.Resolve<ISimpleStorage>().GetValue(key);
 

@@ -13,14 +13,10 @@ namespace Calvovo.Tests
 {
     /// <summary>The start on the host's phone: every page loads, J49 start, J50 connectivity, J51 session timeout.</summary>
     [Collection("App")]
-    public class StartTests
+    public class StartTests : PhoneTests
     {
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
-
-        public StartTests(PhoneFixture fixture)
+        public StartTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using Calvovo.Mobile.App.Customer.Constants;
 using Calvovo.Mobile.App.Customer.ViewModels;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.StubServer;
-using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -19,19 +18,13 @@ namespace Calvovo.Tests
     /// server and asserts on those.
     /// </summary>
     [Collection("App")]
-    public class TodoAndMessagesTests
+    public class TodoAndMessagesTests : PhoneTests
     {
         private const string Jane = "jane.doe@example.com";
 
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
-
-        public TodoAndMessagesTests(PhoneFixture fixture)
+        public TodoAndMessagesTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
         }
-
-        private Store Store => fixture.Server.Services.GetRequiredService<Store>();
 
         private JObject Claim(string claimId) => Store.FindClaim(Store.FindUser(Jane), claimId);
 

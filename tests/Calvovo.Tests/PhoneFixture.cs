@@ -22,7 +22,7 @@ namespace Calvovo.Tests
     {
     }
 
-    /// <summary>What the test classes share: the fixture, its phone, the server's state, and a command that must go through.</summary>
+    /// <summary>What the test classes share: the fixture, its phone, the server's state and the steps several take.</summary>
     public abstract class PhoneTests
     {
         protected readonly PhoneFixture fixture;
@@ -42,6 +42,14 @@ namespace Calvovo.Tests
             var screen = Phone.Do(command);
             Assert.False(screen.StartsWith("?") || screen.StartsWith("!"), $"{command}:\n{screen}");
             return screen;
+        }
+
+        /// <summary>Types the new password and its confirmation, then taps the button that sends them.</summary>
+        protected void EnterNewPassword(string password, string button)
+        {
+            Phone.Do("type newPasswordInput " + password);
+            Phone.Do("type confirmNewPasswordInput " + password);
+            Phone.Do("tap " + button);
         }
     }
 

@@ -94,22 +94,16 @@ namespace Calvovo.Tests
             ToProfile("pw.change@example.com", User("pw.change@example.com").Password);
             Phone.Do("tap changePasswordButton");
             Phone.Do("type currentPasswordInput Wrong2024!");
-            Phone.Do("type newPasswordInput Summer2025!");
-            Phone.Do("type confirmNewPasswordInput Summer2025!");
-            Phone.Do("tap saveButton");
+            EnterNewPassword("Summer2025!", "saveButton");
             Assert.Contains("currentPasswordInput: field \"Current Password\": \"**********\" error \"The password is incorrect.\"", Phone.Do("answer OK"));
 
             Phone.Do("type currentPasswordInput Spring2024!");
-            Phone.Do("type newPasswordInput Winter2023!");
-            Phone.Do("type confirmNewPasswordInput Winter2023!");
-            Phone.Do("tap saveButton");
+            EnterNewPassword("Winter2023!", "saveButton");
             Assert.Equal("You have used this password before. Please choose a different password.", Phone.Dialogs.Single().Message);
             Phone.Do("answer OK");
             Assert.Equal("Spring2024!", User("pw.change@example.com").Password);
 
-            Phone.Do("type newPasswordInput Summer2025!");
-            Phone.Do("type confirmNewPasswordInput Summer2025!");
-            Phone.Do("tap saveButton");
+            EnterNewPassword("Summer2025!", "saveButton");
             Assert.Equal("Success", Phone.Dialogs.Single().Title);
             Phone.Do("answer OK");
             Assert.IsType<ProfilePage>(Phone.TopPage);

@@ -77,9 +77,7 @@ namespace Calvovo.Tests
             Assert.IsType<TermsOfUsePage>(Phone.TopPage);
             Phone.Do("tap actionButton");
             Assert.IsType<SetNewPasswordPage>(Phone.TopPage);
-            Phone.Do("type newPasswordInput Autumn2025!");
-            Phone.Do("type confirmNewPasswordInput Autumn2025!");
-            Phone.Do("tap actionButton");
+            EnterNewPassword("Autumn2025!", "actionButton");
             Assert.IsType<SetSecurityQuestionAndAnswerPage>(Phone.TopPage);
             Assert.Equal(updates, UserUpdates());
             Phone.Do("type securityQuestionInput What was my first car?");
@@ -150,16 +148,12 @@ namespace Calvovo.Tests
             Phone.Do("tap actionButton");
             Assert.IsType<SetNewPasswordPage>(Phone.TopPage);
 
-            Phone.Do("type newPasswordInput Autumn2023!");
-            Phone.Do("type confirmNewPasswordInput Autumn2023!");
-            Phone.Do("tap actionButton");
+            EnterNewPassword("Autumn2023!", "actionButton");
             Assert.Equal("You have used this password before. Please choose a different password.", Phone.Dialogs.Single().Message);
             Phone.Do("answer OK");
             Assert.IsType<SetNewPasswordPage>(Phone.TopPage);
 
-            Phone.Do("type newPasswordInput Winter2025!");
-            Phone.Do("type confirmNewPasswordInput Winter2025!");
-            Phone.Do("tap actionButton");
+            EnterNewPassword("Winter2025!", "actionButton");
             if (Phone.TopPage is LocalAuthenticationPage) Phone.Do("tap actionButton");
 
             Assert.IsType<HomePage>(Phone.TopPage);

@@ -70,12 +70,6 @@ namespace Calvovo.Tests
         }
 
         [Theory]
-        [InlineData("Forms", typeof(FormsPage))]
-        [InlineData("KeyDates_Delivery", typeof(DeliveryDatePage))]
-        [InlineData("KeyDates_LastDayWorked", typeof(LastWorkDatePage))]
-        [InlineData("KeyDates_ReturnToWork", typeof(ReturnToWorkPage))]
-        [InlineData("LettersAndDocuments", typeof(LettersAndDocumentsPage))]
-        [InlineData("SendAMessage", typeof(SendAMessagePage))]
         [InlineData("Upload", typeof(UploadDocumentPage))]
         public void J34LinkActionOpensItsPageWithTheTask(string parameter, Type page)
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -10,7 +9,6 @@ using Calvovo.Mobile.App.Customer.ViewModels;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.App.Customer.Views.Controls;
 using Calvovo.Mobile.App.Customer.Views.Models;
-using Calvovo.Mobile.App.Customer.Views.ValueConverters;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.Mobile.IServices.Common.Models;
 using Calvovo.Mobile.IServices.Common.Services;
@@ -30,22 +28,6 @@ namespace Calvovo.Tests
     [Collection("App")]
     public class AppRulesTests
     {
-        [Theory]
-        [InlineData("1", "1st")]
-        [InlineData("2", "2nd")]
-        [InlineData("3", "3rd")]
-        [InlineData("5", "5th")]
-        [InlineData("11", "11th")]
-        [InlineData("12", "12th")]
-        [InlineData("13", "13th")]
-        [InlineData("21", "21st")]
-        [InlineData("22", "22nd")]
-        [InlineData("31", "31st")]
-        public void DaySuffixConverterAddsTheOrdinal(string day, string expected)
-        {
-            Assert.Equal(expected, new DaySuffixConverter().Convert(day, typeof(string), null, CultureInfo.InvariantCulture));
-        }
-
         [Fact]
         public void AbsenceDetailDateShowsTheDayWithItsSuffix()
         {

@@ -21,8 +21,7 @@ namespace Prism.Unity
         protected PrismApplication(IPlatformInitializer initializer = null)
         {
             Container = new PrismUnityContainer();
-            // The running application resolves: tests may start other apps in the same process.
-            ViewModelLocationProvider.Factory = (view, type) => (Current as PrismApplication ?? this).ResolveViewModel(view, type);
+            ViewModelLocationProvider.Factory = ResolveViewModel;
             U5.UnityContainerExtensions.RegisterType<INavigationService, PageNavigationService>(Container);
             U5.UnityContainerExtensions.RegisterType<IEventAggregator, EventAggregator>(Container, new U5.Lifetime.ContainerControlledLifetimeManager());
             U5.UnityContainerExtensions.RegisterType<IPageDialogService, PageDialogService>(Container, new U5.Lifetime.ContainerControlledLifetimeManager());

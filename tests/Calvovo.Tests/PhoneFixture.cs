@@ -6,6 +6,7 @@ using Calvovo.Host;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.StubServer;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Prism.Navigation;
 using Unity;
 using Xamarin.Forms;
@@ -19,6 +20,37 @@ namespace Calvovo.Tests
     [CollectionDefinition("App")]
     public class AppCollection : ICollectionFixture<PhoneFixture>
     {
+    }
+
+    /// <summary>What the test classes share: the fixture, its phone, the server's state and the steps several take.</summary>
+    public abstract class PhoneTests
+    {
+        protected readonly PhoneFixture fixture;
+
+        protected PhoneTests(PhoneFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        protected Phone Phone => fixture.Phone;
+
+        protected Store Store => fixture.Server.Services.GetRequiredService<Store>();
+
+        /// <summary>A command that the phone carries out (no "?" or "!" note); returns the screen.</summary>
+        protected string Do(string command)
+        {
+            var screen = Phone.Do(command);
+            Assert.False(screen.StartsWith("?") || screen.StartsWith("!"), $"{command}:\n{screen}");
+            return screen;
+        }
+
+        /// <summary>Types the new password and its confirmation, then taps the button that sends them.</summary>
+        protected void EnterNewPassword(string password, string button)
+        {
+            Phone.Do("type newPasswordInput " + password);
+            Phone.Do("type confirmNewPasswordInput " + password);
+            Phone.Do("tap " + button);
+        }
     }
 
     /// <summary>

@@ -19,17 +19,12 @@ namespace Calvovo.Tests
     /// J8 legal pages, J52 outage page, J53 force update, J54 analytics.
     /// </summary>
     [Collection("App")]
-    public class SignInFlowTests
+    public class SignInFlowTests : PhoneTests
     {
         private const string RegisterUrl = "https://dev2-services.company.example/SelfReg/";
 
-        private readonly PhoneFixture fixture;
-        private Phone Phone => fixture.Phone;
-        private Store Store => fixture.Server.Services.GetRequiredService<Store>();
-
-        public SignInFlowTests(PhoneFixture fixture)
+        public SignInFlowTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
         }
 
         [Theory]
@@ -82,9 +77,7 @@ namespace Calvovo.Tests
             Assert.IsType<TermsOfUsePage>(Phone.TopPage);
             Phone.Do("tap actionButton");
             Assert.IsType<SetNewPasswordPage>(Phone.TopPage);
-            Phone.Do("type newPasswordInput Autumn2025!");
-            Phone.Do("type confirmNewPasswordInput Autumn2025!");
-            Phone.Do("tap actionButton");
+            EnterNewPassword("Autumn2025!", "actionButton");
             Assert.IsType<SetSecurityQuestionAndAnswerPage>(Phone.TopPage);
             Assert.Equal(updates, UserUpdates());
             Phone.Do("type securityQuestionInput What was my first car?");
@@ -155,16 +148,12 @@ namespace Calvovo.Tests
             Phone.Do("tap actionButton");
             Assert.IsType<SetNewPasswordPage>(Phone.TopPage);
 
-            Phone.Do("type newPasswordInput Autumn2023!");
-            Phone.Do("type confirmNewPasswordInput Autumn2023!");
-            Phone.Do("tap actionButton");
+            EnterNewPassword("Autumn2023!", "actionButton");
             Assert.Equal("You have used this password before. Please choose a different password.", Phone.Dialogs.Single().Message);
             Phone.Do("answer OK");
             Assert.IsType<SetNewPasswordPage>(Phone.TopPage);
 
-            Phone.Do("type newPasswordInput Winter2025!");
-            Phone.Do("type confirmNewPasswordInput Winter2025!");
-            Phone.Do("tap actionButton");
+            EnterNewPassword("Winter2025!", "actionButton");
             if (Phone.TopPage is LocalAuthenticationPage) Phone.Do("tap actionButton");
 
             Assert.IsType<HomePage>(Phone.TopPage);

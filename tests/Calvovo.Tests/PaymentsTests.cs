@@ -5,7 +5,6 @@ using Calvovo.Host;
 using Calvovo.Mobile.App.Customer.ViewModels;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.StubServer;
-using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -72,7 +71,7 @@ namespace Calvovo.Tests
             screen = Do("item paymentsListView 0");
             var payments = Assert.IsType<ViewPaymentsPageViewModel>(Phone.TopPage.BindingContext);
             Assert.Equal("C900001", payments.ClaimContext.ClaimId);
-            Assert.Contains("$980.00 | Posted Nov 28, 2025", screen);
+            Assert.Contains("$980.00 | Posted " + DateTime.Today.AddDays(-380).ToString("MMM d, yyyy"), screen);
         }
 
         [Fact]

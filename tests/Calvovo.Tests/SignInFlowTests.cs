@@ -6,7 +6,6 @@ using Calvovo.Mobile.App.Customer.ViewModels;
 using Calvovo.Mobile.App.Customer.Views;
 using Calvovo.Mobile.IServices.Common.Abstractions;
 using Calvovo.StubServer;
-using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Plugin.VersionTracking.Abstractions;
 using Xamarin.Forms;
@@ -312,7 +311,7 @@ namespace Calvovo.Tests
             if (Phone.TopPage is RegisterPage) Phone.Do("tap backButton");
         }
 
-        private int UserUpdates() => fixture.Requests.Count(r => r == "PATCH /directory/v1/user" || r == "PUT /directory/v1/user" || r == "POST /directory/v1/user");
+        private int UserUpdates() => fixture.Requests.Count(r => r == "PATCH /directory/v1/user");
 
         private UserRecord ResetUser(string email, Action<UserRecord> reset)
         {

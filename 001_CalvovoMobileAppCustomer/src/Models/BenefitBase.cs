@@ -95,17 +95,17 @@ namespace Calvovo.Mobile.App.Customer.Models
 
 		/// <summary>
 		/// Takes the first 10 characters as the date part, preferring EventDate over ReceivedDate;
-		/// a value shorter than 10 characters throws instead of falling back.
+		/// a value shorter than 10 characters is used whole.
 		/// </summary>
 		public DateTime? BenefitDate
 		{
 			get
 			{
-                if (DateTime.TryParse(EventDate?.Substring(0, 10), out DateTime eventDate))
+                if (DateTime.TryParse(EventDate?.Substring(0, Math.Min(10, EventDate.Length)), out DateTime eventDate))
 				{
 					return eventDate;
 				}
-                else if (DateTime.TryParse(ReceivedDate?.Substring(0, 10), out DateTime receivedDate))
+                else if (DateTime.TryParse(ReceivedDate?.Substring(0, Math.Min(10, ReceivedDate.Length)), out DateTime receivedDate))
 				{
 					return receivedDate;
 				}

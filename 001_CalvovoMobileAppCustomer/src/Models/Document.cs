@@ -80,6 +80,10 @@ namespace Calvovo.Mobile.App.Customer.Models
                 {
                     Filename.Error = "null or whitespace";
                 }
+                else
+                {
+                    Filename.Error = null;
+                }
 
                 if (File.Value == null)
                 {
@@ -88,6 +92,10 @@ namespace Calvovo.Mobile.App.Customer.Models
                 else if (File.Value.GetLength(0) == 0)
                 {
                     File.Error = "getlength is 0";
+                }
+                else
+                {
+                    File.Error = null;
                 }
             }
 

@@ -76,14 +76,17 @@ namespace Calvovo.Mobile.App.Customer.Models
                 var decW2 = hrW2.ConvertToDerivedResponseCode<string>();
                 if (decW2.Equals("Success"))
                 {
-                    // On a success code of 0 or 3, the W2 marker is stored and the method reports
-                    // not set. With any other response, checking continues with the pay stub
-                    // preference.
+                    // On a success code of 0 or 3, the method reports not set. With any other
+                    // successful code the W2 marker is stored; checking then continues with the
+                    // pay stub preference.
                     if ((hrW2.Content?.Equals("0") ?? false)
                         || (hrW2.Content?.Equals("3") ?? false))
                     {
-                        await dataService.SetLocalValueForUser("BenefitCorrespondencePreferenceSetW2", bool.TrueString);
                         return false;
+                    }
+                    else
+                    {
+                        await dataService.SetLocalValueForUser("BenefitCorrespondencePreferenceSetW2", bool.TrueString);
                     }
                 }
             }

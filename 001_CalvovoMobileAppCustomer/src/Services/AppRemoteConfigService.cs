@@ -68,8 +68,13 @@ namespace Calvovo.Mobile.App.Customer.Services
             }
             else if (currentOutage != null)
             {
-                // Pops one modal page; this assumes the outage page is the top modal when the
-                // outage clears.
+                // Pops the outage page; an open update page is closed with it and reopened by the
+                // next version check while the update is still required.
+                if (forceUpdate)
+                {
+                    forceUpdate = false;
+                    await navigationService.GoBackAsync(animated: true, useModalNavigation: true);
+                }
                 await navigationService.GoBackAsync(animated: true, useModalNavigation: true);
                 // Clearing here lets a later outage open a fresh page.
                 OutageNotificationDismissed();

@@ -29,14 +29,14 @@ namespace Calvovo.StubServer
 
         public static void Map(WebApplication app, Store store)
         {
-            // dateFrom/dateTo yyyy-MM-dd; the same first-of-month date for both means that whole month.
+            // dateFrom/dateTo yyyy-MM-dd, both days included.
             app.MapGet("/MobileServices/v1/Absence/History", Http.Protected(store, async (context, user) =>
             {
                 if (!TryDay(context.Request.Query["dateFrom"], out var from) || !TryDay(context.Request.Query["dateTo"], out var to))
                 {
                     return Http.BadRequest("dateFrom and dateTo must be yyyy-MM-dd");
                 }
-                var end = from == to && from.Day == 1 ? from.AddMonths(1) : to.AddDays(1);
+                var end = to.AddDays(1);
                 lock (store.Sync)
                 {
                     var found = user.Absences.OfType<JObject>()

@@ -211,9 +211,9 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             // Calculate dates from and to
             DateTime firstOfTheMonth = DateTime.Parse(selectedMonth + " 1, " + selectedYear);
             DateTime dateFrom = new DateTime(firstOfTheMonth.Year, firstOfTheMonth.Month, 1);
-            // dateTo is also the first of the month, so the request covers a range that starts and
-            // ends on the same day; absences are then kept by the month test further down.
-            DateTime dateTo = new DateTime(firstOfTheMonth.Year, firstOfTheMonth.Month, 1);
+            // dateTo is the last day of the month, so the request covers the whole month; absences
+            // are then kept by the month test further down.
+            DateTime dateTo = new DateTime(firstOfTheMonth.Year, firstOfTheMonth.Month, 1).AddMonths(1).AddDays(-1);
 
             // Set stand by default values for our response objects
             HttpResponse<List<AbsenceHistoryItem>> ahResponse = new HttpResponse<List<AbsenceHistoryItem>>(HttpStatusCode.NoContent, null);

@@ -277,6 +277,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels {
                     IsBusy = false;
                     await DialogService.DisplayAlertAsync(AppResources.Dialog_Title_GenericError, AppResources.Dialog_Message_GenericError, AppResources.Text_Ok);
                     await NavigateSafeAsync(null, null, null, true, false, NavigationMode.Back);
+                    return;
                 }
             }
 

@@ -46,8 +46,9 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             var user = await dataService.GetCachedUserAsync();
             Model.User.FirstName = user.FirstName;
             Model.User.LastName = user.LastName;
-            // The names and e-mail are copied into the model, but changes are not accepted here.
+            // The names and e-mail are copied into the model and the loaded values are accepted.
             Model.Username = user.Email;
+            Model.AcceptChanges();
         }
 
         private async Task SaveAsync()

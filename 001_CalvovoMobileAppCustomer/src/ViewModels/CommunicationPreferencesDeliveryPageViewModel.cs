@@ -2,6 +2,7 @@ using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
 using System;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Calvovo.Mobile.App.Customer.Abstractions;
@@ -48,6 +49,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         private bool paperlesssDelivery;
         private bool mailDelivery;
         private bool texting;
+        private bool isChangingDelivery;
 
         public CommunicationPreferencesDeliveryPageViewModel
             (IAnalyticsService analyticsService, IAppDataService dataService, IPageDialogService dialogService, INavigationService navigationService, ISimpleStorage simpleStorage) : base(analyticsService, dialogService, navigationService)
@@ -275,10 +277,9 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                                     this.CommPreferenceValue.Value = option.CommunicationPreferenceValue
                                         .Equals("Opt-In");
 
-                                    if (option.Telephones != null)
+                                    if (option.Telephones != null && option.Telephones.Any())
                                     {
-                                        // Only the first telephone is used. An empty list passes
-                                        // the null check above and makes this index throw.
+                                        // Only the first telephone is used; an empty list is skipped.
                                         this.PhoneNumber.Value = option.Telephones[0]?.Telephone ?? string.Empty;
                                     }
                                 }
@@ -325,7 +326,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         /// </summary>
         private async Task ChangeDelivery(string option)
         {
-            if (option == null)
+            if (option == null || this.isChangingDelivery)
             {
                 return;
             }
@@ -337,6 +338,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 return;
             }
 
+            this.isChangingDelivery = true;
             // Defaults to OK, so when the mode is neither benefits nor tax forms nothing is sent
             // and the code below still flips the selection.
             var response = new HttpResponse<string>(HttpStatusCode.OK);
@@ -354,6 +356,8 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 response = await this.dataService.SetW2CorrespondencePreference(option);
                 this.IsBusy = false;
             }
+
+            this.isChangingDelivery = false;
 
             if (response.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success)
             {

@@ -53,7 +53,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             this.refreshCommand = new DelegateCommand(async () =>
             {
                 AnalyticsService.TrackEvent("home_refresh");
-                await GetClaimListAsync(refreshFromServer: false);
+                await GetClaimListAsync(refreshFromServer: true);
             });
             this.todoItemsCommand = new DelegateCommand(
                 async () => await NavigateToTodoItemsPage());
@@ -128,7 +128,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         public override async void OnNavigatingTo(NavigationParameters parameters)
         {
             base.OnNavigatingTo(parameters);
-            // The refresh command also passes false, so neither path asks for a server refresh
+            // Only the refresh command asks for a server refresh; arrival uses the cached list
             // here.
             await GetClaimListAsync(refreshFromServer: false);
         }

@@ -173,7 +173,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             {
                 await AnalyticsService.TryAndTrackAsync(LocalAuthenticationAsync);
             },
-            () => LocalAuthenticationEnabled);
+            () => LocalAuthenticationEnabled).ObservesProperty(() => LocalAuthenticationEnabled);
 
             this.environmentCommand = new DelegateCommand(async () =>
             {

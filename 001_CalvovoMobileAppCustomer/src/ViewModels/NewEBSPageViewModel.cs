@@ -297,7 +297,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                     await Dismiss(animated: true, refreshClaimList: true);
                 }
                 // Exit on completion
-                else if (args.Url.Contains(SegmentComplete, StringComparison.OrdinalIgnoreCase) ||
+                else if ((args.Url.Contains(SegmentComplete, StringComparison.OrdinalIgnoreCase) && !args.Url.Contains(SegmentCancel, StringComparison.OrdinalIgnoreCase)) ||
                          args.Url.TrimEnd('/').EndsWith(SegmentCompleteInferred, StringComparison.OrdinalIgnoreCase) ||
                          this.didCancel)
                 {
@@ -343,7 +343,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                     // The event identifier is whatever follows the segment. For example,
                     // ".../claimdocumentupload/&claimeventidentifier=123" yields "123". It
                     // replaces ClaimContext so the upload page receives this claim.
-                    this.ClaimContext = new ClaimContext { ClaimEventIdentifier = args.Url.Split(new string[] { SegmentUploadDocument }, StringSplitOptions.None)[1] };
+                    this.ClaimContext = new ClaimContext { ClaimEventIdentifier = args.Url.Substring(args.Url.IndexOf(SegmentUploadDocument, StringComparison.OrdinalIgnoreCase) + SegmentUploadDocument.Length) };
                     await this.NavigateSafeAsync(nameof(UploadDocumentPage), null, null, true, false, NavigationMode.New);
 
                     this.IsBusy = false;

@@ -78,7 +78,14 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             IsBusy = true;
             this.relativeToPage = relativeToPage;
 
-			NavigationParameters parametersToSend = item.NavigationParameters ?? new NavigationParameters();
+			NavigationParameters parametersToSend = new NavigationParameters();
+			if (item.NavigationParameters != null)
+			{
+				foreach (var parameter in item.NavigationParameters)
+				{
+					parametersToSend.Add(parameter.Key, parameter.Value);
+				}
+			}
 			// Without claim parameters, the item is remembered and the picker opens modally; the
 			// actual navigation happens on return.
 			if (item.MustChooseClaim)

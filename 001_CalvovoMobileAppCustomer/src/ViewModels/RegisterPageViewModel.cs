@@ -116,7 +116,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 await NavigateSafeAsync();
                 return;
             }
-            else if (!HandleTelephoneUrl(args.Url) && ShouldCancelAndNavigateBack(args.Url))
+            else if (args.Result == WebNavigationResult.Success && !HandleTelephoneUrl(args.Url) && ShouldCancelAndNavigateBack(args.Url))
             {
                 await NavigateSafeAsync();
                 return;

@@ -364,9 +364,9 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
                 // With no failures there are two messages: a single-file message when exactly one
                 // file was uploaded, and otherwise a message with the count. If every file was
-                // skipped by the per-file validation, both counts are 0, and that case also takes
-                // the multiple-file message with 0.
-                if (numFilesNotUpload == 0)
+                // skipped by the per-file validation, both counts are 0, and that case takes the
+                // failure message instead, so the files are kept.
+                if (numFilesNotUpload == 0 && numFilesUploaded > 0)
                 {
                     if (numFilesUploaded == 1)
                     { 

@@ -73,7 +73,7 @@ namespace Calvovo.Mobile.App.Customer.Droid.Renderers
             Control.SetAllCaps(false);
 
             // Keeps the base padding but adds one pixel at the bottom.
-            Control.SetPadding(PaddingLeft, PaddingTop, PaddingRight, PaddingBottom + 1);
+            Control.SetPadding(Control.PaddingLeft, Control.PaddingTop, Control.PaddingRight, Control.PaddingBottom + 1);
 
             // Clearing the state animator removes the default pressed elevation change; older
             // levels only get elevation set to zero.

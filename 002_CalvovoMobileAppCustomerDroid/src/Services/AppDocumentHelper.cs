@@ -88,7 +88,7 @@ namespace Calvovo.Mobile.App.Customer.Droid.Services
 
         public async Task<DocumentResult> SaveDocumentWithoutProcessing(string fileName, string fileExtension, Stream fileStream, string path)
         {
-            using (var writeStream = File.OpenWrite(path))
+            using (var writeStream = File.Create(path))
             {
                 // Copies from the stream's current position; the caller keeps and disposes
                 // fileStream.

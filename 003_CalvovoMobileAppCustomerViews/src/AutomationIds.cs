@@ -52,7 +52,7 @@ namespace Calvovo.Mobile.App.Customer.Views
         public const string Absences_Label_AddAbsence = "Absences_Label_AddAbsence";
         public const string Absences_Label_AbsenceHistory = "Absences_Label_AbsenceHistory";
         public const string Absences_Label_AvailableLeaveTime = "Absences_Label_AvailableLeaveTime";
-        public const string Absences_Button_AvailableLeaveTime = "Absences_Label_AvailableLeaveTime";
+        public const string Absences_Button_AvailableLeaveTime = "Absences_Button_AvailableLeaveTime";
         public const string Absences_Button_AddAbsence = "Absences_Button_AddAbsence";
         /// <summary>
         /// The right header button on this screen gets a screen-specific id, alongside the shared

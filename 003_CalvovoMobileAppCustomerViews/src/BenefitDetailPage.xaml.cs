@@ -316,6 +316,11 @@ namespace Calvovo.Mobile.App.Customer.Views
                         hasShownInfoIconAnimation = true;
                     }
                     loadingIndicator.IsVisible = false;
+                    // The overlay may have been requested again while it was closing.
+                    if (ShowStatusInfoScreen)
+                    {
+                        await OnShowStatusInfoScreenChangedAsync();
+                    }
                 }
             }
         }

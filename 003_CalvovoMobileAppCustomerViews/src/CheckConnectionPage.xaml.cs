@@ -40,7 +40,7 @@ namespace Calvovo.Mobile.App.Customer.Views
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopModalAsync(false);
-            return false;
+            return true;
         }
 
         /// <summary>

@@ -35,9 +35,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 			// Equals DesignHeight when the screen is exactly as wide as the design width.
 			var height = CrossDisplay.ScreenWidth * DesignHeight / SizingUtilities.DesignWidth;
 
-			var heightRatio = height / DesignHeight;
-
-			Height = height * heightRatio;
+			Height = height;
 		}
 
 		public object CommandContext 

@@ -57,9 +57,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 		{
 			var height = CrossDisplay.ScreenWidth * DesignHeight / SizingUtilities.DesignWidth;
 
-			var heightRatio = height / DesignHeight;
-
-			Height = height * heightRatio;
+			Height = height;
 
 			label.FontSize = FontSize;
 

@@ -7,9 +7,9 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
     {
         #region CommandContext
         /// <summary>
-        /// The change callback writes the new value back through the same property.
+        /// The bindable property stores the new value itself; no change callback writes it back.
         /// </summary>
-        public static readonly BindableProperty CommandContextProperty = BindableProperty.Create(nameof(CommandContext), typeof(object), typeof(FromYouCell), null, BindingMode.OneWay, propertyChanged: (bindablePojo, oldData, newData) => (bindablePojo as FromYouCell).CommandContext = newData);
+        public static readonly BindableProperty CommandContextProperty = BindableProperty.Create(nameof(CommandContext), typeof(object), typeof(FromYouCell), null, BindingMode.OneWay);
         public object CommandContext
         {
             get

@@ -212,7 +212,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
             AbsoluteLayout.SetLayoutBounds(leftGradient, new Rectangle(0, 0, gradientWidth, 1));
             AbsoluteLayout.SetLayoutFlags(leftGradient, AbsoluteLayoutFlags.YProportional | AbsoluteLayoutFlags.HeightProportional);
             AbsoluteLayout.SetLayoutBounds(rightGradient, new Rectangle(1, 0, gradientWidth, 1));
-            AbsoluteLayout.SetLayoutFlags(rightGradient, AbsoluteLayoutFlags.YProportional | AbsoluteLayoutFlags.HeightProportional);
+            AbsoluteLayout.SetLayoutFlags(rightGradient, AbsoluteLayoutFlags.XProportional | AbsoluteLayoutFlags.YProportional | AbsoluteLayoutFlags.HeightProportional);
 
             // The translation pushes each gradient just outside the button. With width 15, the
             // left one spans -15..0, and the right one moves from parentWidth - 15 to
@@ -235,7 +235,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
                 Tablet = 59.70
             };
             AbsoluteLayout.SetLayoutBounds(textLabel, new Rectangle(0, textY, 1, HeightRequest - textY));
-            AbsoluteLayout.SetLayoutFlags(textLabel, AbsoluteLayoutFlags.WidthProportional | AbsoluteLayoutFlags.PositionProportional);
+            AbsoluteLayout.SetLayoutFlags(textLabel, AbsoluteLayoutFlags.WidthProportional | AbsoluteLayoutFlags.XProportional);
         }
     }
 }

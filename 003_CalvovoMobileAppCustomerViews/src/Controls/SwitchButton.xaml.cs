@@ -9,7 +9,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 public partial class SwitchButton : CommandableGrid, IAdaptForIdiom
 {
     /// <summary>
-    /// Running sum of pan offsets. Only its sign is read, when the gesture completes.
+    /// Latest total pan offset. Only its sign is read, when the gesture completes.
     /// </summary>
     private double panPositionX = 0;
     
@@ -140,7 +140,7 @@ public partial class SwitchButton : CommandableGrid, IAdaptForIdiom
         switch (e.StatusType)
         {
             case GestureStatus.Running:
-                panPositionX += e.TotalX;
+                panPositionX = e.TotalX;
                 break;
 
             case GestureStatus.Completed:

@@ -21,7 +21,7 @@ namespace Calvovo.Mobile.App.Customer.Views
 
         protected override bool OnBackButtonPressed()
         {
-            Navigation.PopModalAsync(false);
+            // The page stays; the back key is left to the phone, which closes the app.
             return false;
         }
     }

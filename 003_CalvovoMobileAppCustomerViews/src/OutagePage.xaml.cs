@@ -37,7 +37,8 @@ namespace Calvovo.Mobile.App.Customer.Views
         protected override bool OnBackButtonPressed()
         {
             // CanNavigate is asked with null parameters. When it allows navigation, the modal is
-            // popped animated and the press is reported as handled.
+            // popped animated and the press is reported as handled. Otherwise the page stays and
+            // the back key is left to the phone, which closes the app.
             if (BindingContext is IConfirmNavigation confirmNavigation && confirmNavigation.CanNavigate(null))
             {
                 Navigation.PopModalAsync();
@@ -45,7 +46,6 @@ namespace Calvovo.Mobile.App.Customer.Views
             }
             else
             {
-                Navigation.PopModalAsync(false);
                 return false;
             }
         }

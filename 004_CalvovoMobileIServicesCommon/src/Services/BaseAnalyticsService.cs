@@ -54,11 +54,11 @@ namespace Calvovo.Mobile.IServices.Common.Services
             [CallerLineNumber] int sourceLineNumber = 0,
             Dictionary<string, string> additionalProperties = null)
         {
-            // Data.Add throws if these keys already exist, so the same exception object cannot be
-            // tracked twice through this method.
-            ex.Data.Add("CallerMemberName", memberName);
-            ex.Data.Add("CallerFilePath", sourceFilePath);
-            ex.Data.Add("CallerLineNumber", sourceLineNumber);
+            // Assigning through the indexer replaces existing keys, so the same exception object
+            // can be tracked more than once through this method.
+            ex.Data["CallerMemberName"] = memberName;
+            ex.Data["CallerFilePath"] = sourceFilePath;
+            ex.Data["CallerLineNumber"] = sourceLineNumber;
 
             // errorCount numbers each level's details, so keys from inner exceptions stay apart
             // from the outer one's.

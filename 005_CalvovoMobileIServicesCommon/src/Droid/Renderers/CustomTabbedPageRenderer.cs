@@ -108,7 +108,7 @@ namespace Calvovo.Mobile.IServices.Common.Droid.Renderers
             var width = (int)Context.ToPixels(size.Height);
             IVisualElementRenderer renderer = Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(view, Context);
             view.Layout(size);
-            renderer.View.Layout(x, y, height, width);
+            renderer.View.Layout(x, y, x + height, y + width);
             renderer.UpdateLayout();
             return renderer.View;
         }

@@ -50,7 +50,7 @@ namespace Calvovo.Mobile.IServices.Common.Droid.Renderers
         public int MeasureTextHeight(double maxWidth)
         {
             textPaint.AntiAlias = true;
-            textPaint.TextSize = (float)Element.FontSize;
+            textPaint.TextSize = Control.TextSize;
             textPaint.SetTypeface(Control.Typeface);
 
             var align = ALayout.Alignment.AlignNormal;

@@ -121,7 +121,7 @@ namespace Calvovo.Mobile.IServices.Common.Views.Controls
 				defaultBindingMode: BindingMode.TwoWay);
 
 		/// <summary>
-		/// Unlike most properties here, this one defaults to OneWay. Each change re-runs
+		/// Like most properties here, this one defaults to TwoWay. Each change re-runs
 		/// AdjustFloatingLabel so the caption matches whether the box holds text.
 		/// </summary>
 		public static readonly BindableProperty InputTextProperty =
@@ -129,7 +129,7 @@ namespace Calvovo.Mobile.IServices.Common.Views.Controls
 				typeof(string),
 				typeof(FloatingLabelEditor),
 				defaultValue: null,
-				defaultBindingMode: BindingMode.OneWay,
+				defaultBindingMode: BindingMode.TwoWay,
 				propertyChanged: (bindable, oldValue, newValue) => (bindable as FloatingLabelEditor).AdjustFloatingLabel());
 
 		public static readonly BindableProperty LabelFontFamilyProperty =

@@ -240,7 +240,7 @@ namespace Calvovo.Mobile.IServices.Common.Views.Controls
 						// Timer callbacks may run off the UI thread; bindable changes and
 						// animation must run on it.
 						Device.BeginInvokeOnMainThread (() =>
-							{ SelectedIndex = stackLayout.Children.Count / 2; });
+							{ if (stackLayout.Children.Count > 0) SelectedIndex = stackLayout.Children.Count / 2; });
 						// Returning false runs the timer only once.
 						return false;
 					});

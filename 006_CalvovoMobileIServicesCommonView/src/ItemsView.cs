@@ -59,7 +59,7 @@ namespace Calvovo.Mobile.IServices.Common.Views.Controls
             if (ItemsSource != null)
             {
                 Children.Clear();
-                if (ItemsSource != null)
+                if (ItemsSource != null && ItemTemplate != null)
                 {
                     bool hasSep = false;
                     int count = 1;

@@ -143,7 +143,7 @@ namespace Calvovo.Host
     {
         public DateTime ConvertFromTimeZoneToLocal(DateTime dateTime, string timeZoneId)
         {
-            if (dateTime.Kind == DateTimeKind.Utc)
+            if (dateTime.Kind != DateTimeKind.Unspecified)
             {
                 dateTime = DateTime.SpecifyKind(dateTime, DateTimeKind.Unspecified);
             }
@@ -206,7 +206,7 @@ namespace Calvovo.Host
 
         public async Task<DocumentResult> SaveDocumentWithoutProcessing(string fileName, string fileExtension, Stream fileStream, string path)
         {
-            using (var writeStream = File.OpenWrite(path))
+            using (var writeStream = File.Create(path))
             {
                 await fileStream.CopyToAsync(writeStream);
             }

@@ -89,7 +89,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 		{
 			switch (e.StatusType) {
 				case GestureStatus.Running:
-					panPositionX += e.TotalX;
+					panPositionX = e.TotalX;
 					break;
 				case GestureStatus.Completed:
 					// A net rightward pan switches the filter on. Zero or leftward movement
@@ -103,7 +103,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 					panPositionX = 0.0;
 					break;
 				default:
-					// Started and any other states leave the accumulated offset untouched.
+					// Started and any other states leave the offset untouched.
 					return;
 			}
 		}

@@ -9,8 +9,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 			typeof(object), 
 			typeof(AbsenceHistoryCell),
 			default(object),
-			BindingMode.OneWay,
-			propertyChanged: (bindable, oldValue, newValue) => (bindable as AbsenceHistoryCell).CommandContext = newValue);
+			BindingMode.OneWay);
 		
 		/// <summary>
 		/// Per-idiom row height at the design width. AdaptForIdiom scales it by the actual screen

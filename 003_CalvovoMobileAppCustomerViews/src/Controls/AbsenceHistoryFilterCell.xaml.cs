@@ -11,8 +11,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 			typeof(object),
 			typeof(AbsenceHistoryFilterCell),
 			default(object),
-			BindingMode.OneWay,
-			propertyChanged: (bindable, oldValue, newValue) => (bindable as AbsenceHistoryFilterCell).CommandContext = newValue);
+			BindingMode.OneWay);
 
 		public static readonly BindableProperty IsToggledProperty = BindableProperty.Create ("IsToggled", 
 			typeof(bool), 

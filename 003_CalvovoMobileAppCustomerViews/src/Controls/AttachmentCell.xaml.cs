@@ -6,7 +6,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 {
 	public partial class AttachmentCell : TransparentViewCell, IAdaptForIdiom
 	{
-		public static readonly BindableProperty CommandContextProperty = BindableProperty.Create("CommandContext", typeof(object), typeof(FromYouCell), null, BindingMode.OneWay, null, (bindable, oldValue, newValue) => {(bindable as AttachmentCell).CommandContext = newValue; }, null, null, null);
+		public static readonly BindableProperty CommandContextProperty = BindableProperty.Create("CommandContext", typeof(object), typeof(FromYouCell), null, BindingMode.OneWay);
 		public object CommandContext { get { return GetValue(CommandContextProperty); } set { SetValue(CommandContextProperty,value); } }		
 		/// <summary>
 		/// Computed once when the type loads and shared by every cell, so a later change to

@@ -18,7 +18,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
             AdaptForIdiom();
         }
 
-        public static readonly BindableProperty CommandContextProperty = BindableProperty.Create("CommandContext", typeof(object), typeof(BenefitsCell), default(object), propertyChanged: (bindable, oldValue, newValue) => (bindable as BenefitsCell).CommandContext = newValue);
+        public static readonly BindableProperty CommandContextProperty = BindableProperty.Create("CommandContext", typeof(object), typeof(BenefitsCell), default(object));
 
         public object CommandContext
         {

@@ -19,8 +19,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
     //--> Binding part related methods
     #region Bindable properties
     public static readonly BindableProperty CommandContextProperty =
-      BindableProperty.Create(nameof(CommandContext), typeof(object), typeof(BenefitsGroupHeaderCell), null, BindingMode.OneWay,
-        propertyChanged: (bindable, oldValue, newValue) => (bindable as BenefitsGroupHeaderCell).CommandContext = newValue);
+      BindableProperty.Create(nameof(CommandContext), typeof(object), typeof(BenefitsGroupHeaderCell), null, BindingMode.OneWay);
 
     /// <summary>
     /// Changing IsFirst reruns AdaptForIdiom, so the height and y positions gain or drop the shadow

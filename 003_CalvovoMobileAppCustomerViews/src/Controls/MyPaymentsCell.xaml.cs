@@ -10,12 +10,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
             BindableProperty.Create("CommandContext",
             typeof(object),
             typeof(BenefitsCell),
-            default(object),
-            propertyChanged: (bindable, oldValue, newValue) =>
-            {
-                var control = bindable as MyPaymentsCell;
-                control.CommandContext = newValue;
-            });
+            default(object));
 
         public object CommandContext
         {

@@ -36,10 +36,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
         /// </summary>
         public static readonly Thickness CommonMargin = new Thickness(CommonHorizontalDesignMargin * SizingUtilities.WidthRatio, CommonVerticalDesignMargin * SizingUtilities.WidthRatio * 2.0 * 0.42168674, CommonHorizontalDesignMargin * SizingUtilities.WidthRatio, CommonVerticalDesignMargin * SizingUtilities.WidthRatio * 2.0 * 0.57831326);
 
-        public static readonly BindableProperty CommandContextProperty = BindableProperty.Create<OutstandingItemCellBase, object>(p => p.CommandContext, default(object), BindingMode.OneWay, null, (bindable, oldValue, newValue) =>
-        {
-            ((OutstandingItemCellBase)bindable).CommandContext = newValue;
-        });
+        public static readonly BindableProperty CommandContextProperty = BindableProperty.Create<OutstandingItemCellBase, object>(p => p.CommandContext, default(object), BindingMode.OneWay);
         public object CommandContext
         {
             get { return GetValue(CommandContextProperty); }

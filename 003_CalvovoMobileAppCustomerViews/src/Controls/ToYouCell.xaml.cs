@@ -6,7 +6,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
     public partial class ToYouCell : TransparentViewCell, IAdaptForIdiom
     {
         #region CommandContext
-        public static readonly BindableProperty CommandContextProperty = BindableProperty.Create(nameof(CommandContext), typeof(object), typeof(ToYouCell), null, BindingMode.OneWay, propertyChanged: (bindablePojo, oldData, newData) => (bindablePojo as ToYouCell).CommandContext = newData);
+        public static readonly BindableProperty CommandContextProperty = BindableProperty.Create(nameof(CommandContext), typeof(object), typeof(ToYouCell), null, BindingMode.OneWay);
         public object CommandContext
         {
             get

@@ -260,8 +260,13 @@ namespace Calvovo.Tests
             {
                 var build = int.Parse(fixture.Resolve<IVersionTracking>().CurrentBuild);
                 lock (Store.Sync) Store.RemoteConfig["Build"]["host"] = (build + 1).ToString();
+                SetOutage(TimeSpan.FromHours(2));
+                Assert.Equal(new[] { typeof(OutagePage), typeof(ForceUpdatePage) }, Phone.App.MainPage.Navigation.ModalStack.Select(p => p.GetType()));
+
+                // The outage notice under the update page closes when the outage is over; the update page stays.
+                lock (Store.Sync) Store.RemoteConfig["Outages"] = new JArray();
                 Recheck();
-                Assert.IsType<ForceUpdatePage>(Phone.TopPage);
+                Assert.IsType<ForceUpdatePage>(Assert.Single(Phone.App.MainPage.Navigation.ModalStack));
 
                 Phone.Do("tap actionButton");
                 Assert.Equal("https://store.example/apps/calvovo", Phone.OpenedUris.Last().ToString());

@@ -180,6 +180,22 @@ namespace Calvovo.Tests
             Phone.Run(() => ((System.Windows.Input.ICommand)((SearchPageViewModel)Phone.TopPage.BindingContext).NavigateToResultSearchItemCommand).Execute(item));
             Phone.Do("wait 1");
             Assert.Equal("A300001", Assert.IsAssignableFrom<PageViewModelBase>(Phone.TopPage.BindingContext).ClaimContext.ClaimId);
+
+            // The same action opened from Quick Links and then from Search carries the claim chosen each time.
+            Phone.Do("tap homeButton");
+            screen = Phone.Do("tap quicklinksTile");
+            Phone.Do("item wrapLayout " + screen.Split('\n').SkipWhile(l => !l.StartsWith("  wrapLayout:")).Skip(1).ToList().FindIndex(l => l.Contains("Recent Activity")));
+            Phone.Do("pick pickerBenefit 0");
+            Phone.Do("tap continueButton");
+            var first = Assert.IsAssignableFrom<PageViewModelBase>(Phone.TopPage.BindingContext).ClaimContext.ClaimId;
+            Phone.Do("tap homeButton");
+            Phone.Do("tap searchButton");
+            screen = Phone.Do("type searchBoxEntry recent activity");
+            Phone.Do("item resultList " + screen.Split('\n').Where(l => l.StartsWith("    - ")).ToList().FindIndex(l => l.Contains("Recent Activity")));
+            Phone.Do("pick pickerBenefit 1");
+            Phone.Do("tap continueButton");
+            Assert.IsType<RecentActivityPage>(Phone.TopPage);
+            Assert.NotEqual(first, Assert.IsAssignableFrom<PageViewModelBase>(Phone.TopPage.BindingContext).ClaimContext.ClaimId);
         }
 
         [Fact]

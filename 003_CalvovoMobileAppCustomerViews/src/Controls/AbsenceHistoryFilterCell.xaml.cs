@@ -11,8 +11,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 			typeof(object),
 			typeof(AbsenceHistoryFilterCell),
 			default(object),
-			BindingMode.OneWay,
-			propertyChanged: (bindable, oldValue, newValue) => (bindable as AbsenceHistoryFilterCell).CommandContext = newValue);
+			BindingMode.OneWay);
 
 		public static readonly BindableProperty IsToggledProperty = BindableProperty.Create ("IsToggled", 
 			typeof(bool), 
@@ -57,9 +56,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 		{
 			var height = CrossDisplay.ScreenWidth * DesignHeight / SizingUtilities.DesignWidth;
 
-			var heightRatio = height / DesignHeight;
-
-			Height = height * heightRatio;
+			Height = height;
 
 			label.FontSize = FontSize;
 
@@ -91,7 +88,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 		{
 			switch (e.StatusType) {
 				case GestureStatus.Running:
-					panPositionX += e.TotalX;
+					panPositionX = e.TotalX;
 					break;
 				case GestureStatus.Completed:
 					// A net rightward pan switches the filter on. Zero or leftward movement
@@ -105,7 +102,7 @@ namespace Calvovo.Mobile.App.Customer.Views.Controls
 					panPositionX = 0.0;
 					break;
 				default:
-					// Started and any other states leave the accumulated offset untouched.
+					// Started and any other states leave the offset untouched.
 					return;
 			}
 		}

@@ -14,7 +14,7 @@ using Xunit;
 namespace Calvovo.Tests
 {
     /// <summary>
-    /// The rules of the common library (004) that the app's pages rest on: how replies map to
+    /// The rules of the common library (Calvovo.Mobile.IServices.Common) that the app's pages rest on: how replies map to
     /// derived response codes, and how the remote config is cached and its outage chosen.
     /// </summary>
     public class CommonLibraryTests

@@ -104,11 +104,11 @@ namespace Calvovo.Mobile.IServices.Common.Droid.Renderers
         {
             var x = (int)Context.ToPixels(size.X);
             var y = (int)Context.ToPixels(size.Y);
-            var height = (int)Context.ToPixels(size.Width);
-            var width = (int)Context.ToPixels(size.Height);
+            var width = (int)Context.ToPixels(size.Width);
+            var height = (int)Context.ToPixels(size.Height);
             IVisualElementRenderer renderer = Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(view, Context);
             view.Layout(size);
-            renderer.View.Layout(x, y, x + height, y + width);
+            renderer.View.Layout(x, y, x + width, y + height);
             renderer.UpdateLayout();
             return renderer.View;
         }

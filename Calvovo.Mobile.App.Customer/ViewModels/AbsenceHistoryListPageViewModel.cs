@@ -242,7 +242,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
             }
 
             // List for filtered absence history
-            List<AbsenceHistoryItem> aHL = new List<AbsenceHistoryItem>();
+            List<AbsenceHistoryItem> filteredAbsenceHistory = new List<AbsenceHistoryItem>();
 
             // Make leave list
             if (leaveList.Count == 0)
@@ -317,7 +317,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                         {
                             // Update leave title
                             ah.Title = leaveFound?.NameOrProductAndId ?? $"Absence ({ah.LeaveID})";
-                            aHL.Add(ah);
+                            filteredAbsenceHistory.Add(ah);
                         }
                         else
                         {
@@ -335,7 +335,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 }
             }
 
-            AbsenceHistoryList = aHL;
+            AbsenceHistoryList = filteredAbsenceHistory;
 
             // Check if we want to show the loading screen to make sure users know that data is loading
             if (ShowStatusInfo)

@@ -46,7 +46,7 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
         /// on it, and it stays null until a forward navigation sets it.
         /// </summary>
         private string correspondenceType;
-        private bool paperlesssDelivery;
+        private bool paperlessDelivery;
         private bool mailDelivery;
         private bool texting;
         private bool isChangingDelivery;
@@ -120,8 +120,8 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
 
         public bool PaperlessDelivery
         {
-            get => this.paperlesssDelivery;
-            private set => this.SetProperty(ref this.paperlesssDelivery, value);
+            get => this.paperlessDelivery;
+            private set => this.SetProperty(ref this.paperlessDelivery, value);
         }
 
         /// <summary>
@@ -394,19 +394,19 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 this.IsBusy = true;
                 var preference = string.Empty;
                 // Stays empty when opting out, so no phone number is sent with "8450".
-                var phoneNumer = string.Empty;
+                var phoneNumber = string.Empty;
                 // 8449 = Texting Enabled
                 if (this.CommPreferenceValue.Value)
                 {
                     preference = "8449";
-                    phoneNumer = this.PhoneNumber.Value;
+                    phoneNumber = this.PhoneNumber.Value;
                 }
                 else
                 {
                     preference = "8450";
                 }
                 
-                var result = await this.dataService.SetTextingPreference(preference, phoneNumer);
+                var result = await this.dataService.SetTextingPreference(preference, phoneNumber);
                 this.IsBusy = false;
                 if (result.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success)
                 {

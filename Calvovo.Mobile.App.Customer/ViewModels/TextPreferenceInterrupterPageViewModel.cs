@@ -114,19 +114,19 @@ namespace Calvovo.Mobile.App.Customer.ViewModels
                 {
                     this.IsBusy = true;
                     var pref = string.Empty;
-                    var phoneNumer = string.Empty;
+                    var phoneNumber = string.Empty;
                     // 8449 = Texting Enabled
                     if (this.YesSelected)
                     {
                         pref = "8449";
-                        phoneNumer = this.PhoneNumber.Value;
+                        phoneNumber = this.PhoneNumber.Value;
                     }
                     else
                     {
                         pref = "8450";
                     }
 
-                    var result = await this.dataService.SetTextingPreference(pref, phoneNumer);
+                    var result = await this.dataService.SetTextingPreference(pref, phoneNumber);
                     this.IsBusy = false;
 
                     if (result.ConvertToDerivedResponseCode() == DerivedHttpResponseCodes.Success)

@@ -8,7 +8,8 @@ namespace Calvovo.Mobile.IServices.Common.Android
         public DateTime ConvertFromTimeZoneToLocal(DateTime dateTime, string timeZoneId)
         {
             // ConvertTime throws when a Utc- or Local-kind value is paired with a source zone that
-            // does not match its kind, so the kind is cleared and the value read as wall-clock time in timeZoneId.
+            // does not match its kind, so the kind is cleared and the value read as wall-clock
+            // time in timeZoneId.
             if (dateTime.Kind != DateTimeKind.Unspecified)
             {
                 dateTime = DateTime.SpecifyKind(dateTime, DateTimeKind.Unspecified);

@@ -12,11 +12,10 @@ namespace Calvovo.Mobile.App.Customer.Droid.Fragments
     public class LocalAuthenticationFragment : FingerprintDialogFragment
     {
         /// <summary>
-        /// Must equal the generated resource ids of the plugin layout, or FindViewById returns null
-        /// and the next line throws.
+        /// The plugin layout's views, by their generated resource ids, which follow each rebuild.
         /// </summary>
-        const int CancelButtonId = 2131230851;
-        const int DescriptionTextId = 2131230854;
+        const int CancelButtonId = Resource.Id.fingerprint_btnCancel;
+        const int DescriptionTextId = Resource.Id.fingerprint_txtReason;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {

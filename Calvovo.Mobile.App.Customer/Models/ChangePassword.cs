@@ -213,15 +213,15 @@ namespace Calvovo.Mobile.App.Customer.Models
             if (NewPassword.IsDirty)
             {
                 var password = NewPassword.Value;
-                // Quotes are escaped before backslashes, so each backslash added for a quote is
-                // doubled again: a"b becomes a\\\"b.
-                if (password.Contains("\""))
-                {
-                    password = password.Replace("\"", "\\\"");
-                }
+                // Backslashes are doubled before quotes are escaped, so the backslash added for a
+                // quote stays single: a"b becomes a\"b.
                 if (password.Contains("\\"))
                 {
                     password = password.Replace("\\", "\\\\");
+                }
+                if (password.Contains("\""))
+                {
+                    password = password.Replace("\"", "\\\"");
                 }
                 userUpdate.StagePropertyUpdate("userpassword", password);
             }

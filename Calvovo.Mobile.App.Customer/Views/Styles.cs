@@ -71,7 +71,6 @@ namespace Calvovo.Mobile.App.Customer.Views
 			SmallTablet = 0.27 * SizingUtilities.DesignHeight,
 			Tablet = 0.27 * SizingUtilities.DesignHeight,
 		};
-		private static readonly double _blockingScreenScrollViewHeight = CrossDisplay.ScreenHeight - _primaryButtonHeight - _blockingScreenButtonMargin.VerticalThickness;
 		/// <summary>
 		/// These margins are fixed units and are not multiplied by WidthRatio, unlike the title
 		/// font size they sit around.
@@ -219,6 +218,7 @@ namespace Calvovo.Mobile.App.Customer.Views
             SmallTablet = 67,
             Tablet = 90,
         };
+        private static readonly double _blockingScreenScrollViewHeight = CrossDisplay.ScreenHeight - _primaryButtonHeight - _blockingScreenButtonMargin.VerticalThickness;
         /// <summary>
         /// This value is shared by the entry and editor input text and by inputLabel, so standalone
         /// labels match typed text.
